@@ -12,7 +12,7 @@ namespace ObbeBex.VALRALIN.CopyP_F
         public string SetName { get; set; }
         public string ID { get; set; }
         public List<Parameter> NParameterL { get; set; }
-        public StorageType ST { get; set; }
+        public StorageType StorageKind { get; set; }
 
         public DataEx()
         {

@@ -9,7 +9,7 @@ namespace ObbeBex.VALRALIN.Extr_F
         public string SetName { get; set; }
         public string ID { get; set; }
         public List<Parameter> NParameterL { get; set; }
-        public StorageType ST { get; set; }
+        public StorageType StorageKind { get; set; }
 
         public DataEx()
         {

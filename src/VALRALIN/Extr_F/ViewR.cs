@@ -31,9 +31,9 @@ namespace ObbeBex.VALRALIN.Extr_F
             dataGridView1.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(dataGridView_ColumnClick);
             dataGridView1.CellFormatting += new DataGridViewCellFormattingEventHandler(dataGridView_CellFormatting);
             dataGridView1.ColumnAdded += new DataGridViewColumnEventHandler(dataGridView_ColumnAdding);
-            dataGridView1.DataSource = BOQForm.DT;
+            dataGridView1.DataSource = BOQForm.ElementTable;
             // ShowDialog blocks until the form closes, so this Sorter call runs only afterwards.
-            // It leaves BOQForm.DT in the final sort order.
+            // It leaves BOQForm.ElementTable in the final sort order.
             this.ShowDialog();
             Sorter();
         }
@@ -47,15 +47,15 @@ namespace ObbeBex.VALRALIN.Extr_F
             {
                 // Columns past Items.Count, such as "Counter" in the grouped table, keep their own
                 // name.
-                if (e.Column.Index != 0 && e.Column.Index <= BOQForm.Items.Count)
-                    e.Column.HeaderText = BOQForm.Items[e.Column.Index - 1].SetName;
+                if (e.Column.Index != 0 && e.Column.Index <= View.Items.Count)
+                    e.Column.HeaderText = View.Items[e.Column.Index - 1].SetName;
                 if (e.Column.Index == 0)
                     e.Column.Visible = false;
             }
             else
             {
-                if (e.Column.Index != 0 && e.Column.Index <= BOQForm.Items.Count)
-                    e.Column.HeaderText = BOQForm.Items[e.Column.Index - 1].SetName;
+                if (e.Column.Index != 0 && e.Column.Index <= View.Items.Count)
+                    e.Column.HeaderText = View.Items[e.Column.Index - 1].SetName;
                 if (e.Column.Index == 0)
                     e.Column.Visible = false;
             }
@@ -78,9 +78,9 @@ namespace ObbeBex.VALRALIN.Extr_F
             {
                 menu.Show(Cursor.Position);
                 CI = e.ColumnIndex;
-                ascendingToolStripMenuItem.Checked = BOQForm.SItems.Where(x => x.Value == 1).Select(x => x.Key).Contains(BOQForm.Items[CI - 1].ID);
-                descendingToolStripMenuItem.Checked = BOQForm.SItems.Where(x => x.Value == 2).Select(x => x.Key).Contains(BOQForm.Items[CI - 1].ID);
-                calculateSumToolStripMenuItem.Checked = BOQForm.SumItems.Contains(BOQForm.Items[CI - 1].ID);
+                ascendingToolStripMenuItem.Checked = BOQForm.SItems.Where(x => x.Value == 1).Select(x => x.Key).Contains(View.Items[CI - 1].ID);
+                descendingToolStripMenuItem.Checked = BOQForm.SItems.Where(x => x.Value == 2).Select(x => x.Key).Contains(View.Items[CI - 1].ID);
+                calculateSumToolStripMenuItem.Checked = BOQForm.SumItems.Contains(View.Items[CI - 1].ID);
             }
         }
 
@@ -108,7 +108,7 @@ namespace ObbeBex.VALRALIN.Extr_F
         {
             // Only Double parameters can be summed; for other types the menu stays open and
             // nothing changes. Sums only take effect in the grouped view.
-            if (BOQForm.Items[CI - 1].ST == StorageType.Double)
+            if (View.Items[CI - 1].StorageKind == StorageType.Double)
             {
                 menu.Hide();
                 BOQForm.SumItems.Remove(dataGridView1.Columns[CI].Name);
@@ -120,7 +120,7 @@ namespace ObbeBex.VALRALIN.Extr_F
         public void Sorter()
         {
             // The first SItems entry is the primary sort key and later ones break ties. The grid
-            // is unbound while BOQForm.DT is replaced, then rebound so its columns are regenerated
+            // is unbound while BOQForm.ElementTable is replaced, then rebound so its columns are regenerated
             // and renamed.
             if (BOQForm.SItems.Count > 0)
             {
@@ -130,7 +130,7 @@ namespace ObbeBex.VALRALIN.Extr_F
                 {
                     // GetVal zero-pads digit runs so text compares numerically. "Wall 9" becomes
                     // "Wall 0000000009" and sorts before "Wall 0000000010".
-                    var ordered = from r in BOQForm.DT.AsEnumerable()
+                    var ordered = from r in BOQForm.ElementTable.AsEnumerable()
                                   orderby GetVal(r.Field<Parameter>(BOQForm.SItems.Keys.ToList()[0]))
                                   select r;
                     for (int i = 1; i < BOQForm.SItems.Count; i++)
@@ -147,11 +147,11 @@ namespace ObbeBex.VALRALIN.Extr_F
                             ordered = ordered.ThenByDescending(r => GetVal(r.Field<Parameter>(BOQForm.SItems.Keys.ToList()[thisI])));
                         }
                     }
-                    BOQForm.DT = ordered.CopyToDataTable();
+                    BOQForm.ElementTable = ordered.CopyToDataTable();
                 }
                 if (BOQForm.SItems.Values.ToList()[0] == 2)
                 {
-                    var ordered = from r in BOQForm.DT.AsEnumerable()
+                    var ordered = from r in BOQForm.ElementTable.AsEnumerable()
                                   orderby GetVal(r.Field<Parameter>(BOQForm.SItems.Keys.ToList()[0])) descending
                                   select r;
                     for (int i = 1; i < BOQForm.SItems.Count; i++)
@@ -166,19 +166,19 @@ namespace ObbeBex.VALRALIN.Extr_F
                             ordered = ordered.ThenByDescending(r => GetVal(r.Field<Parameter>(BOQForm.SItems.Keys.ToList()[thisI])));
                         }
                     }
-                    BOQForm.DT = ordered.CopyToDataTable();
+                    BOQForm.ElementTable = ordered.CopyToDataTable();
                 }
 
-                dataGridView1.DataSource = BOQForm.DT;
+                dataGridView1.DataSource = BOQForm.ElementTable;
             }
             else
             {
                 // With no sort keys the rows go back to plain string order of "unid".
                 dataGridView1.DataSource = null;
-                BOQForm.DT = (from r in BOQForm.DT.AsEnumerable()
+                BOQForm.ElementTable = (from r in BOQForm.ElementTable.AsEnumerable()
                               orderby r.Field<string>("unid")
                               select r).CopyToDataTable();
-                dataGridView1.DataSource = BOQForm.DT;
+                dataGridView1.DataSource = BOQForm.ElementTable;
             }
         }
 
@@ -186,8 +186,8 @@ namespace ObbeBex.VALRALIN.Extr_F
         {
             string saveFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             // Characters that are invalid in file names are dropped from the title and view name.
-            var dtitle = string.Join("", BOQForm.doc.Title.Split(Path.GetInvalidFileNameChars()));
-            var viewName = string.Join("", BOQForm.doc.ActiveView.Name.Split(Path.GetInvalidFileNameChars()));
+            var dtitle = string.Join("", BOQForm.Document.Title.Split(Path.GetInvalidFileNameChars()));
+            var viewName = string.Join("", BOQForm.Document.ActiveView.Name.Split(Path.GetInvalidFileNameChars()));
             var excelPath = Path.Combine(saveFolderPath, $"TBL-{dtitle}-{viewName}.xlsx");
             FileInfo fi = new FileInfo(excelPath);
 
@@ -290,8 +290,8 @@ namespace ObbeBex.VALRALIN.Extr_F
                 dataGridView1.DataSource = null;
 
                 // Rows are grouped by the current sort columns, and each group becomes one row of
-                // a new table. BOQForm.DT itself is left unchanged.
-                var grouped = from x in BOQForm.DT.AsEnumerable()
+                // a new table. BOQForm.ElementTable itself is left unchanged.
+                var grouped = from x in BOQForm.ElementTable.AsEnumerable()
                               group x by GetValGr(x, BOQForm.SItems.Keys.ToList());
 
                 DataTable groupdt = new DataTable();
@@ -304,7 +304,7 @@ namespace ObbeBex.VALRALIN.Extr_F
                 groupunid.Unique = true;
                 groupdt.Columns.Add(groupunid);
                 groupdt.PrimaryKey = new DataColumn[] { groupdt.Columns[0] };
-                foreach (var item in BOQForm.Items)
+                foreach (var item in View.Items)
                 {
                     DataColumn group = new DataColumn();
                     group.DataType = typeof(string);
@@ -326,7 +326,7 @@ namespace ObbeBex.VALRALIN.Extr_F
                     addrow["Counter"] = g.Count();
                     groupdt.Rows.Add(addrow);
                     dataGridView1.Refresh();
-                    foreach (var sitem in BOQForm.Items)
+                    foreach (var sitem in View.Items)
                     {
                         // Sort columns take the first member's value. Members can still differ in
                         // raw text that pads the same, such as "7" and "07".
@@ -369,7 +369,7 @@ namespace ObbeBex.VALRALIN.Extr_F
             else
             {
                 // Unchecking rebinds the ungrouped table in its current sort order.
-                dataGridView1.DataSource = BOQForm.DT;
+                dataGridView1.DataSource = BOQForm.ElementTable;
             }
         }
 
@@ -393,7 +393,7 @@ namespace ObbeBex.VALRALIN.Extr_F
                             // Only unids containing the active document's title are used. The text
                             // before the first '@' is parsed as an integer element id, and other
                             // entries are skipped.
-                            if (item1.Contains(BOQForm.doc.Title))
+                            if (item1.Contains(BOQForm.Document.Title))
                             {
                                 var getEleID = item1.Split('@').FirstOrDefault();
                                 if (!string.IsNullOrEmpty(getEleID))
@@ -416,7 +416,7 @@ namespace ObbeBex.VALRALIN.Extr_F
                     foreach (var item in temp)
                     {
                         var getEleID = item.Field<string>("unid");
-                        if (getEleID.Contains(BOQForm.doc.Title))
+                        if (getEleID.Contains(BOQForm.Document.Title))
                         {
                             var getEleIDC = getEleID.Split('@').FirstOrDefault();
                             if (!string.IsNullOrEmpty(getEleIDC))

@@ -11,6 +11,7 @@ using System.Linq;
 using System.Windows.Forms;
 using OfficeOpenXml;
 using Application = Autodesk.Revit.ApplicationServices.Application;
+using View = Autodesk.Revit.DB.View;
 namespace ObbeBex.VALRALIN.RtoE_F
 {
     /// <summary>
