@@ -220,12 +220,11 @@ namespace Autodesk.Revit.DB
             return root;
         }
 
-        /// <summary>Writes the model file; the central model's own file does not name itself.</summary>
+        /// <summary>Writes the model file; a central model names itself, a local copy its central.</summary>
         public void SaveAs(string path)
         {
             var x = ToXml();
-            if (Central != null && Path.GetFullPath(Central) == Path.GetFullPath(path)) x.SetAttributeValue("central", null);
-            else if (Central != null) x.SetAttributeValue("central", Path.GetFullPath(Central));
+            if (Central != null) x.SetAttributeValue("central", Path.GetFullPath(Central) == Path.GetFullPath(path) ? Path.GetFileName(path) : Path.GetFullPath(Central));
             x.Save(path);
         }
 

@@ -33,7 +33,6 @@ namespace ObbeBex.VALRALIN.VALRALINHelp
         public bool PickLinked => Linked.Checked;
         private void Pick_Click(object sender, EventArgs e)
         {
-            Enabled = false;
             External.Raise();
         }
         private void InitializeComponent()
