@@ -21,7 +21,9 @@ namespace Autodesk.Revit.DB
         internal Transaction ActiveTransaction;
         int nextId = 1;
 
-        public string Title { get; internal set; }
+        /// <summary>The model's title; a local copy of a central model is titled by its file name.</summary>
+        public string Title => Central != null && Path.GetFullPath(Central) != Path.GetFullPath(PathName) || !RootA.TryGetValue("title", out var t)
+            ? Path.GetFileNameWithoutExtension(PathName) : t;
         public string PathName { get; internal set; }
         internal string Folder => Path.GetDirectoryName(Path.GetFullPath(PathName));
         internal IEnumerable<Element> Elements => elements.Values;
@@ -119,7 +121,6 @@ namespace Autodesk.Revit.DB
         void Read(XElement root)
         {
             RootA = root.Attributes().ToDictionary(a => a.Name.LocalName, a => a.Value);
-            Title = RootA.TryGetValue("title", out var t) ? t : Path.GetFileNameWithoutExtension(PathName);
             if (RootA.TryGetValue("sharedParameterFile", out var sp)) Application.SharedParametersFilename = Path.Combine(Folder, sp);
             foreach (var s in root.Elements("Schema")) Schema.Read(s);
             foreach (var x in root.Elements("Element")) Add(ReadElement(x));

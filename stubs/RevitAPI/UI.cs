@@ -16,11 +16,14 @@ namespace Autodesk.Revit
     {
         public static Queue<string> Answers { get; } = new Queue<string>();
         public static Action<string> Log { get; set; } = Console.WriteLine;
+        static bool answering;
         internal static string Next() => Answers.Count > 0 ? Answers.Dequeue().Trim() : null;
 
         /// <summary>Answers each message box that opens with the next answer ("Yes", "No", "OK"...).</summary>
         public static void AnswerMessageBoxes()
         {
+            if (answering) return;
+            answering = true;
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
