@@ -13,19 +13,12 @@ namespace ObbeBex.Tests
 {
     public class CoordinationTests
     {
-        static string Logged(Action run)
-        {
-            string log = "";
-            StandIn.Log = s => log += s + "\n";
-            try { run(); } finally { StandIn.Log = Console.WriteLine; }
-            return log;
-        }
 
         [Fact]
         public void Measure_SumsPickedEdgesAndCurvesUntilEsc()
         {
             var app = Run.Open("cr.xml", "120 edge 0", "130 edge 0");
-            string log = Logged(() => Run.Command(new TPL(), app));
+            string log = Run.Logged(() => Run.Command(new TPL(), app));
             Assert.Contains("Total = 1524 mm", log);
             Assert.Contains("Total Length = 4572 mm", log);
         }

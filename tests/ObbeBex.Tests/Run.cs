@@ -53,6 +53,15 @@ namespace ObbeBex.Tests
             Idle();
         }
 
+        /// <summary>What a run shows the user: picks, task dialogs, zooms.</summary>
+        public static string Logged(Action run)
+        {
+            string log = "";
+            StandIn.Log = s => log += s + "\n";
+            try { run(); } finally { StandIn.Log = Console.WriteLine; }
+            return log;
+        }
+
         public static void Idle()
         {
             for (int i = 0; i < 5; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(5); }

@@ -16,13 +16,6 @@ namespace ObbeBex.Tests
         static string Documents => Environment.GetFolderPath(Environment.SpecialFolder.Personal);
         static string Mark(UIApplication app, int id) => app.ActiveUIDocument.Document.GetElement(new ElementId(id)).LookupParameter("Mark").AsString();
 
-        static string Logged(Action run)
-        {
-            string log = "";
-            StandIn.Log = s => log += s + "\n";
-            try { run(); } finally { StandIn.Log = Console.WriteLine; }
-            return log;
-        }
 
         [Fact]
         public void ToRevit_ExportsScheduleThenAppliesEditedText()
@@ -52,10 +45,10 @@ namespace ObbeBex.Tests
         {
             RtoExR.CurrentSchedule = null;
             var app = Run.Open("sched.xml", "CommandLink2");
-            Assert.Contains("Data Not Found Try Extract Data First", Logged(() => Run.Command(new RtoExR(), app)));
+            Assert.Contains("Data Not Found Try Extract Data First", Run.Logged(() => Run.Command(new RtoExR(), app)));
             app.ActiveUIDocument.ActiveView = (Autodesk.Revit.DB.View)app.ActiveUIDocument.Document.GetElement(new ElementId(100));
             Run.Answer("CommandLink1");
-            Assert.Contains("Must Open Schedule as Active View First", Logged(() => Run.Command(new RtoExR(), app)));
+            Assert.Contains("Must Open Schedule as Active View First", Run.Logged(() => Run.Command(new RtoExR(), app)));
         }
 
         [Fact]

@@ -57,11 +57,8 @@ namespace ObbeBex.Tests
             Run.Click(form, "Split_Click");
             var doc = SplitC.doc;
             var middle = new FilteredElementCollector(doc).OfClass(typeof(Pipe)).First(p => Math.Round(((LocationCurve)p.Location).Curve.GetEndPoint(0).X * 304.8) == 3000);
-            string log = "";
-            Autodesk.Revit.StandIn.Log = s => log += s + "\n";
             Run.Answer(middle.Id.ToString());
-            Run.Click(form, "Move_Click");
-            Autodesk.Revit.StandIn.Log = Console.WriteLine;
+            string log = Run.Logged(() => Run.Click(form, "Move_Click"));
             Assert.Contains("Select First Pipe of Splitted Pipes Sequence", log);
             Assert.Equal(new double[] { 3000, 6000, 6000 }, Pieces(doc, 0));
         }

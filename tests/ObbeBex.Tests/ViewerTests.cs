@@ -52,10 +52,7 @@ namespace ObbeBex.Tests
             Assert.True(ViewSelect.PMax.IsAlmostEqualTo(new XYZ(110, 6, 10)));
             Run.Control<ComboBox>(viewer, "comboBox3").SelectedItem = "3D";
             Run.Click(viewer, "button10_Click");
-            string log = "";
-            StandIn.Log = s => log += s + "\n";
-            Run.Click(viewer, "button2_Click");
-            StandIn.Log = Console.WriteLine;
+            string log = Run.Logged(() => Run.Click(viewer, "button2_Click"));
             Assert.Contains("Zoom: (0, 0, 0) to (110, 6, 10)", log);
             Run.Click(viewer, "button4_Click");
             Assert.True(((View3D)doc.ActiveView).GetSectionBox().Max.IsAlmostEqualTo(new XYZ(110, 6, 10)));
