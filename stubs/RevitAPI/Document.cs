@@ -255,7 +255,6 @@ namespace Autodesk.Revit.DB
             doc.ActiveTransaction = this;
             return status = TransactionStatus.Started;
         }
-        public TransactionStatus Start(string name) => Start();
         public TransactionStatus Commit()
         {
             if (status != TransactionStatus.Started) throw new InvalidOperationException("The transaction has not been started.");
@@ -269,8 +268,6 @@ namespace Autodesk.Revit.DB
             doc.Restore(snapshot);
             return status = TransactionStatus.RolledBack;
         }
-        public TransactionStatus GetStatus() => status;
-        public bool HasStarted() => status == TransactionStatus.Started;
         public void Dispose() { if (status == TransactionStatus.Started) RollBack(); }
     }
 
@@ -281,12 +278,7 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector(Document document, ElementId viewId) { q = ((View)document.GetElement(viewId)).Shown.ToList(); }
         public FilteredElementCollector OfClass(Type type) { q = q.Where(type.IsInstanceOfType); return this; }
         public FilteredElementCollector WhereElementIsNotElementType() { q = q.Where(e => !(e is ElementType)); return this; }
-        public FilteredElementCollector WhereElementIsElementType() { q = q.Where(e => e is ElementType); return this; }
-        public FilteredElementCollector WherePasses(ElementFilter filter) { q = q.Where(filter.PassesFilter); return this; }
         public IList<Element> ToElements() => q.ToList();
-        public ICollection<ElementId> ToElementIds() => q.Select(e => e.Id).ToList();
-        public Element FirstElement() => q.FirstOrDefault();
-        public int GetElementCount() => q.Count();
         public IEnumerator<Element> GetEnumerator() => q.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -294,7 +286,6 @@ namespace Autodesk.Revit.DB
     public abstract class ElementFilter
     {
         public abstract bool PassesFilter(Element element);
-        public bool PassesFilter(Document document, ElementId id) => PassesFilter(document.GetElement(id));
     }
 
     public class BoundingBoxIntersectsFilter : ElementFilter
@@ -349,7 +340,6 @@ namespace Autodesk.Revit.DB
     public static class ModelPathUtils
     {
         public static ModelPath ConvertUserVisiblePathToModelPath(string path) => new ModelPath(path);
-        public static string ConvertModelPathToUserVisiblePath(ModelPath path) => path.Path;
     }
 
     public static class WorksharingUtils
@@ -364,11 +354,10 @@ namespace Autodesk.Revit.DB
     }
 
     public enum WorksetConfigurationOption { OpenAllWorksets, CloseAllWorksets, OpenLastViewed }
-    public class WorksetConfiguration { public WorksetConfiguration(WorksetConfigurationOption option) { Option = option; } public WorksetConfigurationOption Option { get; } }
+    public class WorksetConfiguration { public WorksetConfiguration(WorksetConfigurationOption option) { } }
     public class OpenOptions
     {
-        internal WorksetConfiguration Worksets;
-        public void SetOpenWorksetsConfiguration(WorksetConfiguration config) => Worksets = config;
+        public void SetOpenWorksetsConfiguration(WorksetConfiguration config) { }
     }
     public class TransactWithCentralOptions { }
     public class RelinquishOptions
@@ -385,7 +374,6 @@ namespace Autodesk.Revit.DB
         public void SetRelinquishOptions(RelinquishOptions options) { }
         public bool SaveLocalBefore { get; set; }
         public bool SaveLocalAfter { get; set; }
-        public string Comment { get; set; }
     }
     public enum OpenConflictScenario { Rollback, Relinquished, OutOfDate }
     public enum OpenConflictResult { KeepLocalChanges, DiscardLocalChangesAndOpenLatestVersion, Abort, DetachFromCentral }

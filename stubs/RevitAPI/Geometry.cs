@@ -26,28 +26,15 @@ namespace Autodesk.Revit.DB
         public static XYZ operator /(XYZ a, double d) => a.Divide(d);
         public XYZ Multiply(double d) => new XYZ(X * d, Y * d, Z * d);
         public XYZ Divide(double d) => new XYZ(X / d, Y / d, Z / d);
-        public XYZ Add(XYZ o) => this + o;
-        public XYZ Subtract(XYZ o) => this - o;
         public XYZ Negate() => new XYZ(-X, -Y, -Z);
         public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
         public double DistanceTo(XYZ o) => (this - o).GetLength();
         public double DotProduct(XYZ o) => X * o.X + Y * o.Y + Z * o.Z;
         public XYZ CrossProduct(XYZ o) => new XYZ(Y * o.Z - Z * o.Y, Z * o.X - X * o.Z, X * o.Y - Y * o.X);
         public XYZ Normalize() { double l = GetLength(); return l == 0 ? new XYZ() : Divide(l); }
-        public bool IsZeroLength() => GetLength() < 1e-9;
         public bool IsAlmostEqualTo(XYZ o) => DistanceTo(o) < 1e-9 * Math.Max(1, GetLength()) + 1e-6;
         public bool IsAlmostEqualTo(XYZ o, double tolerance) => DistanceTo(o) <= tolerance;
-        public double AngleTo(XYZ o) => Math.Acos(Math.Max(-1, Math.Min(1, Normalize().DotProduct(o.Normalize()))));
-        public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.######}, {1:0.######}, {2:0.######})", X, Y, Z);
-    }
-
-    public class UV
-    {
-        public double U { get; }
-        public double V { get; }
-        public UV() { }
-        public UV(double u, double v) { U = u; V = v; }
     }
 
     public class Transform
@@ -58,8 +45,7 @@ namespace Autodesk.Revit.DB
         public XYZ BasisZ { get; set; } = XYZ.BasisZ;
         public static Transform Identity => new Transform();
         public static Transform CreateTranslation(XYZ v) => new Transform { Origin = v };
-        /// <summary>Rotation by angle (radians) about an axis through the origin.</summary>
-        public static Transform CreateRotation(XYZ axis, double angle) => CreateRotationAtPoint(axis, angle, new XYZ());
+        /// <summary>Rotation by angle (radians) about an axis through the point.</summary>
         public static Transform CreateRotationAtPoint(XYZ axis, double angle, XYZ point)
         {
             XYZ a = axis.Normalize();
@@ -77,23 +63,6 @@ namespace Autodesk.Revit.DB
             BasisY = OfVector(right.BasisY),
             BasisZ = OfVector(right.BasisZ)
         };
-        public static Transform operator *(Transform a, Transform b) => a.Multiply(b);
-        public Transform Inverse
-        {
-            get
-            {
-                // The bases are orthonormal, so the inverse rotation is the transpose.
-                var t = new Transform
-                {
-                    BasisX = new XYZ(BasisX.X, BasisY.X, BasisZ.X),
-                    BasisY = new XYZ(BasisX.Y, BasisY.Y, BasisZ.Y),
-                    BasisZ = new XYZ(BasisX.Z, BasisY.Z, BasisZ.Z)
-                };
-                t.Origin = t.OfVector(Origin).Negate();
-                return t;
-            }
-        }
-        public bool IsIdentity => Origin.IsZeroLength() && BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY);
     }
 
     public class BoundingBoxXYZ
@@ -122,7 +91,6 @@ namespace Autodesk.Revit.DB
         public abstract XYZ GetEndPoint(int index);
         public abstract double Length { get; }
         public abstract Curve CreateTransformed(Transform t);
-        public double ApproximateLength => Length;
     }
 
     public class Line : Curve
@@ -132,7 +100,6 @@ namespace Autodesk.Revit.DB
         public static Line CreateBound(XYZ a, XYZ b) => new Line(a, b);
         public override XYZ GetEndPoint(int index) => index == 0 ? p0 : p1;
         public override double Length => p0.DistanceTo(p1);
-        public XYZ Direction => (p1 - p0).Normalize();
         public override Curve CreateTransformed(Transform t) => new Line(t.OfPoint(p0), t.OfPoint(p1));
     }
 
@@ -144,17 +111,13 @@ namespace Autodesk.Revit.DB
         public double ApproximateLength => curve.Length;
     }
 
-    public abstract class Face : GeometryObject
-    {
-        public abstract XYZ ComputeNormal(UV point);
-    }
+    public abstract class Face : GeometryObject { }
 
     public class PlanarFace : Face
     {
         public XYZ Origin { get; }
         public XYZ FaceNormal { get; }
         public PlanarFace(XYZ origin, XYZ normal) { Origin = origin; FaceNormal = normal.Normalize(); }
-        public override XYZ ComputeNormal(UV point) => FaceNormal;
     }
 
     public enum ElementReferenceType { REFERENCE_TYPE_NONE, REFERENCE_TYPE_LINEAR, REFERENCE_TYPE_SURFACE }
@@ -200,10 +163,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>Options for reading an element's geometry.</summary>
-    public class Options
-    {
-        public bool ComputeReferences { get; set; }
-    }
+    public class Options { }
 }
 
 namespace Autodesk.Revit.DB.Structure
@@ -213,10 +173,5 @@ namespace Autodesk.Revit.DB.Structure
 
 namespace Autodesk.Revit.DB.Architecture
 {
-    public class Room : SpatialElement { }
-}
-
-namespace Autodesk.Revit.DB
-{
-    public class SpatialElement : Element { }
+    public class Room : Element { }
 }

@@ -66,10 +66,8 @@ namespace Autodesk.Revit.DB
     public class ConnectorSet : IEnumerable
     {
         readonly List<Connector> items;
-        public ConnectorSet() { items = new List<Connector>(); }
         internal ConnectorSet(IEnumerable<Connector> c) { items = c.ToList(); }
         public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 
@@ -79,7 +77,6 @@ namespace Autodesk.Revit.DB
         internal ConnectorManager(Element e) { owner = e; }
         public ConnectorSet Connectors => new ConnectorSet(owner.Connectors);
         public ConnectorSet UnusedConnectors => new ConnectorSet(owner.Connectors.Where(c => !c.IsConnected));
-        public Element Owner => owner;
     }
 
     public class MEPModel
@@ -90,7 +87,6 @@ namespace Autodesk.Revit.DB
 
     public class FamilyInstance : Element
     {
-        public FamilySymbol Symbol => Document.GetElement(GetTypeId()) as FamilySymbol;
         public MEPModel MEPModel => Connectors.Count == 0 ? null : A.ContainsKey("partType") ? new MechanicalFitting { owner = this } : new MEPModel { owner = this };
         public bool CanFlipWorkPlane => A.TryGetValue("canFlip", out var f) && f == "true";
         public bool IsWorkPlaneFlipped
@@ -109,10 +105,7 @@ namespace Autodesk.Revit.DB
     {
         public ConnectorManager ConnectorManager => new ConnectorManager(this);
         public double Diameter => Dbl("diameter");
-        public double Width => Dbl("width");
-        public double Height => Dbl("height");
         public MEPSystem MEPSystem => A.TryGetValue("system", out var s) ? Document.GetElement(new ElementId(int.Parse(s))) as MEPSystem : null;
-        public override ElementId LevelId => base.LevelId;
         public Level ReferenceLevel
         {
             get => Document.GetElement(LevelId) as Level;
@@ -176,19 +169,16 @@ namespace Autodesk.Revit.DB
     public class MEPSize
     {
         public double NominalDiameter { get; internal set; }
-        public double InnerDiameter { get; internal set; }
-        public double OuterDiameter { get; internal set; }
     }
 
     public class Segment : Element
     {
-        public ICollection<MEPSize> GetSizes() => Num.Ps(A["sizes"]).Select(d => new MEPSize { NominalDiameter = d, InnerDiameter = d, OuterDiameter = d }).ToList();
+        public ICollection<MEPSize> GetSizes() => Num.Ps(A["sizes"]).Select(d => new MEPSize { NominalDiameter = d }).ToList();
     }
 
     public class MEPSection
     {
         internal List<ElementId> ids;
-        public int Number { get; internal set; }
         public IList<ElementId> GetElementIds() => ids.ToList();
     }
 
@@ -196,7 +186,7 @@ namespace Autodesk.Revit.DB
     {
         internal List<List<int>> Sections = new List<List<int>>();
         public int SectionsCount => Sections.Count;
-        public MEPSection GetSectionByIndex(int i) => new MEPSection { Number = i + 1, ids = Sections[i].Select(x => new ElementId(x)).ToList() };
+        public MEPSection GetSectionByIndex(int i) => new MEPSection { ids = Sections[i].Select(x => new ElementId(x)).ToList() };
     }
 }
 
@@ -246,8 +236,6 @@ namespace Autodesk.Revit.DB.Mechanical
     {
         public PartType PartType => (PartType)Enum.Parse(typeof(PartType), owner.A["partType"]);
     }
-    public class DuctType : MEPCurveType { }
-    public class MechanicalSystem : MEPSystem { }
 
     public class Duct : MEPCurve
     {

@@ -13,7 +13,6 @@ namespace Autodesk.Revit.ApplicationServices
     {
         internal static readonly Application Instance = new Application();
         public string SharedParametersFilename { get; set; }
-        public string VersionNumber => "2024";
         public Creation.Application Create { get; } = new Creation.Application();
         /// <summary>Reads Revit's shared-parameter text file; null when there is none.</summary>
         public DefinitionFile OpenSharedParameterFile() =>
@@ -31,11 +30,9 @@ namespace Autodesk.Revit.DB
 {
     public class DefinitionFile
     {
-        public string Filename { get; }
         public DefinitionGroups Groups { get; } = new DefinitionGroups();
         internal DefinitionFile(string path)
         {
-            Filename = path;
             var groups = new Dictionary<string, DefinitionGroup>();
             foreach (var line in File.ReadAllLines(path))
             {
@@ -142,7 +139,6 @@ namespace Autodesk.Revit.DB
         int index = -1;
         internal DefinitionBindingMapIterator(List<(Definition, Binding)> l) { items = l; }
         public bool MoveNext() => ++index < items.Count;
-        public void Reset() => index = -1;
         public Definition Key => items[index].key;
         public object Current => items[index].value;
     }
@@ -164,7 +160,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Guid GUID { get; private set; }
         public string SchemaName { get; private set; }
         public static Schema Lookup(Guid guid) => registry.TryGetValue(guid, out var s) ? s : null;
-        public static IList<Schema> ListSchemas() => registry.Values.ToList();
         public Field GetField(string name) => fields.FirstOrDefault(f => f.FieldName == name);
         public IList<Field> ListFields() => fields.ToList();
 

@@ -45,7 +45,6 @@ namespace Autodesk.Revit
 namespace Autodesk.Revit.Attributes
 {
     public enum TransactionMode { Manual, ReadOnly }
-    public enum RegenerationOption { Manual }
     [AttributeUsage(AttributeTargets.Class)]
     public class TransactionAttribute : Attribute
     {
@@ -157,15 +156,12 @@ namespace Autodesk.Revit.UI
             ctx.Post(_ => handler.Execute(UIApplication.Current), null);
             return ExternalEventRequest.Accepted;
         }
-        public void Dispose() { }
     }
 
     public enum ContextualHelpType { Url, ContextId, ChmFile }
     public class ContextualHelp
     {
-        public ContextualHelp(ContextualHelpType type, string path) { HelpType = type; HelpPath = path; }
-        public ContextualHelpType HelpType { get; }
-        public string HelpPath { get; }
+        public ContextualHelp(ContextualHelpType type, string path) { }
     }
 
     public abstract class RibbonItemData
@@ -180,9 +176,7 @@ namespace Autodesk.Revit.UI
         public ButtonData(string name, string text) : base(name) { Text = text; }
         public string Text { get; set; }
         public System.Windows.Media.ImageSource LargeImage { get; set; }
-        public System.Windows.Media.ImageSource Image { get; set; }
-        internal ContextualHelp Help;
-        public void SetContextualHelp(ContextualHelp help) => Help = help;
+        public void SetContextualHelp(ContextualHelp help) { }
     }
 
     public class PushButtonData : ButtonData
@@ -221,8 +215,6 @@ namespace Autodesk.Revit.UI
             panels.Add(p);
             return p;
         }
-        public List<RibbonPanel> GetRibbonPanels(string tabName) => panels.Where(p => p.Tab == tabName).ToList();
-        internal void Closing() => ApplicationClosing?.Invoke(this, new Events.ApplicationClosingEventArgs());
     }
 }
 
