@@ -70,7 +70,6 @@ namespace Autodesk.Revit.DB
         public XYZ Min { get; set; } = new XYZ();
         public XYZ Max { get; set; } = new XYZ();
         public Transform Transform { get; set; } = Transform.Identity;
-        public bool Enabled { get; set; } = true;
     }
 
     public class Outline

@@ -187,7 +187,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             if (!IsValid() || field.Schema != Schema) throw new ArgumentException("The field does not belong to the entity's schema.");
             Values[field.FieldName] = value;
         }
-        public void Set<FieldType>(string fieldName, FieldType value) => Set(Schema?.GetField(fieldName) ?? throw new ArgumentException("No such field."), value);
         public FieldType Get<FieldType>(Field field) => Values.TryGetValue(field.FieldName, out var v) ? (FieldType)v : default;
         public FieldType Get<FieldType>(string fieldName) => Get<FieldType>(Schema.GetField(fieldName));
         internal Entity Copy() => new Entity(Schema) { Values = new Dictionary<string, object>(Values) };

@@ -48,7 +48,7 @@ namespace Autodesk.Revit.DB
         public bool IsSectionBoxActive => A.ContainsKey("sectionBox");
         public BoundingBoxXYZ GetSectionBox()
         {
-            if (!IsSectionBoxActive) return new BoundingBoxXYZ { Enabled = false };
+            if (!IsSectionBoxActive) return new BoundingBoxXYZ();
             var p = Num.Pts(A["sectionBox"]);
             return new BoundingBoxXYZ { Min = p[0], Max = p[1], Transform = Num.Tr(A.TryGetValue("sectionBoxTransform", out var t) ? t : null) };
         }
