@@ -61,6 +61,25 @@ namespace ObbeBex.Tests
             Assert.Equal("X", link.GetElement(new ElementId(801)).LookupParameter("Mark").AsString());
             Assert.Equal("LC", link.GetElement(new ElementId(810)).LookupParameter("Type Mark").AsString());
             Assert.Contains("value=\"X\"", File.ReadAllText(Path.Combine(Run.Dir, "plink.xml")));
+            // The user edits a Comments; then the type's Type Mark into both instances' Tag ("Yes")
+            // applies that alone, not the entries applied before.
+            using (var t = new Transaction(doc, "edit"))
+            {
+                t.Start();
+                doc.GetElement(new ElementId(702)).LookupParameter("Comments").Set("C9");
+                t.Commit();
+            }
+            Run.Control<RadioButton>(form, "TP").Checked = true;
+            Run.Control<RadioButton>(form, "UserD").Checked = true;
+            Choose(Run.Control<ComboBox>(form, "PType"), "Type Mark");
+            Run.Control<RadioButton>(form, "IP1").Checked = true;
+            Run.Control<RadioButton>(form, "Shared1").Checked = true;
+            Choose(Run.Control<ComboBox>(form, "PType1"), "Tag");
+            Run.Answer("Yes");
+            Run.Click(form, "Copy_Click");
+            Assert.Equal("C2", doc.GetElement(new ElementId(720)).LookupParameter("Type Mark").AsString());
+            Assert.Equal("C2", doc.GetElement(new ElementId(701)).LookupParameter("Tag").AsString());
+            Assert.Equal("C2", doc.GetElement(new ElementId(702)).LookupParameter("Tag").AsString());
         }
 
         [Fact]
@@ -80,6 +99,7 @@ namespace ObbeBex.Tests
                 // The target is of the source's type: the type's Type Mark into its instances' Tag.
                 copy.PartoPar(new List<Parameter> { P(720, "Type Mark") }, new List<Parameter> { P(701, "Tag"), P(702, "Tag") });
                 Assert.Equal("PT", P(701, "Tag").AsString());
+                Assert.Equal("PT", P(702, "Tag").AsString());
                 // The target is the source's type: 702's Comments into its type's Type Tag.
                 copy.PartoPar(new List<Parameter> { P(702, "Comments") }, new List<Parameter> { P(720, "Type Tag") });
                 Assert.Equal("C2", P(720, "Type Tag").AsString());

@@ -15,9 +15,9 @@ namespace ObbeBex.Tests
 {
     public class ExtractDataTests
     {
-        static void AddColumn(BOQForm form, string kind, string name)
+        static void AddColumn(BOQForm form, string kind, string name, string owner = "IP")
         {
-            Run.Control<RadioButton>(form, "IP").Checked = true;
+            Run.Control<RadioButton>(form, owner).Checked = true;
             Run.Control<RadioButton>(form, kind).Checked = true;
             var types = Run.Control<ComboBox>(form, "PType");
             types.SelectedItem = types.Items.Cast<ObbeBex.VALRALIN.Extr_F.DataEx>().First(x => x.SetName == name);
@@ -49,6 +49,12 @@ namespace ObbeBex.Tests
             Run.Click(byId, "OK_Click");
             Assert.Equal(3, BOQForm.ElementTable.Rows.Count);
             Run.Click(form, "Loader_Click");
+            // User Defined chosen first lists its parameters; a type's one goes into each row of
+            // an element of that type. The column is then removed.
+            AddColumn(form, "UserD", "Type Mark", "TP");
+            Assert.All(BOQForm.ElementTable.Rows.Cast<DataRow>(), r => Assert.Equal("PT", ((Parameter)r[1]).AsString()));
+            Run.Control<ListBox>(form, "ParList").SelectedIndex = 0;
+            Run.Click(form, "Remove_Click");
             AddColumn(form, "BuiltIn", "Length");
             AddColumn(form, "UserD", "Mark");
             // Mark moves up before Length.

@@ -61,7 +61,7 @@ namespace ObbeBex.Tests
         [Fact]
         public void ConnectBy_CableTrayTakesFirstConnectorsSize()
         {
-            var app = Run.Open("mep.xml", "51 @ 9.9 10 0", "52 @ 12.1 10.5 0", "51");
+            var app = Run.Open("mep.xml", "51 @ 9.9 10 0", "52 @ 12.1 13 0", "51");
             Run.Command(new ObbeBex.MEP.ConnectBy_F.ConnectPipes(), app);
             var doc = app.ActiveUIDocument.Document;
             var tray = new FilteredElementCollector(doc).OfClass(typeof(CableTray)).Cast<CableTray>().Single(t => t.Id.IntegerValue > 100);
@@ -69,6 +69,7 @@ namespace ObbeBex.Tests
             Assert.Equal(0.5, tray.LookupParameter("Height").AsDouble(), 6);
             Assert.True(Run.Conn(doc, 51, 1).IsConnectedTo(tray.ConnectorManager.Connectors.Cast<Connector>().First()));
             Assert.True(Run.End(doc, 52, 0).IsAlmostEqualTo(new XYZ(12, 10, 0)));
+            Assert.True(Run.Conn(doc, 52, 0).IsConnectedTo(tray.ConnectorManager.Connectors.Cast<Connector>().Last()));
         }
 
         [Fact]

@@ -98,10 +98,9 @@ namespace ObbeBex.MEP.ConnectBy_F
                                     var conn = cbl.ConnectorManager.Connectors.Cast<Connector>().ToList();
                                     foreach (var item in conn)
                                     {
-                                        // Each end joins the nearer original connector; comparing
-                                        // with the pre-move p2 works while the sideways shift is
-                                        // small next to the run's length.
-                                        if (item.Origin.DistanceTo(p1) < item.Origin.DistanceTo(p2))
+                                        // Each end joins the nearer original connector, the
+                                        // second one at its place after the move.
+                                        if (item.Origin.DistanceTo(p1) < item.Origin.DistanceTo(p2nLoc))
                                         {
                                             item.ConnectTo(conn1);
                                         }
@@ -123,7 +122,7 @@ namespace ObbeBex.MEP.ConnectBy_F
                                     var conn = cnd.ConnectorManager.Connectors.Cast<Connector>().ToList();
                                     foreach (var item in conn)
                                     {
-                                        if (item.Origin.DistanceTo(p1) < item.Origin.DistanceTo(p2))
+                                        if (item.Origin.DistanceTo(p1) < item.Origin.DistanceTo(p2nLoc))
                                         {
                                             item.ConnectTo(conn1);
                                             // Both ends take the first connector's radius.

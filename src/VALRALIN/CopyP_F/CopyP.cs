@@ -101,8 +101,8 @@ namespace ObbeBex.VALRALIN.CopyP_F
                     Vals.Add(Val);
                 }
 
-                // Answering No only queues the entry. Later Yes answers apply everything queued so
-                // far.
+                // Answering No only queues the entry. The next Yes applies everything queued since
+                // the last one.
                 if (MessageBox.Show("To Apply Changes now Press (Yes)\nTo add another parameter and do all later Press (No)", "Copy Parameters", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
                     Enabled = false;

@@ -255,6 +255,10 @@ namespace ObbeBex.VALRALIN.CopyP_F
 				}
 			}
 			#endregion
+			// The queue is applied, so a later Yes applies only what is queued after it.
+			PrimaryDataList.Clear();
+			SecondaryDataList.Clear();
+			Vals.Clear();
 			Close();
 			return Result.Succeeded;
 		}
@@ -309,7 +313,7 @@ namespace ObbeBex.VALRALIN.CopyP_F
 		}
 
 		/// <summary>
-		/// Values go from PL1 to PL2. The target is matched by equal element id, then as an element
+		/// Values go from PL1 to PL2. The target is matched by equal element id, then as every element
 		/// whose type is the source, then as the source's type.
 		/// </summary>
 		public void PartoPar(List<Parameter>PL1,List<Parameter>PL2)
@@ -360,32 +364,36 @@ namespace ObbeBex.VALRALIN.CopyP_F
 					P2 = PL2.Where(x => x.Element.GetTypeId().IntegerValue == EID).FirstOrDefault();
 					if (P2 != null)
 					{
-						try
+						// Every target whose type is the source takes the value.
+						foreach (Parameter P3 in PL2.Where(x => x.Element.GetTypeId().IntegerValue == EID))
 						{
-							if (P2.StorageType == StorageType.String)
+							try
 							{
-								P2.Set(GetVal(p));
+								if (P3.StorageType == StorageType.String)
+								{
+									P3.Set(GetVal(p));
+								}
+								if (P3.StorageType == StorageType.Double)
+								{
+									P3.Set(p.AsDouble());
+								}
+								if (P3.StorageType == StorageType.Integer)
+								{
+									P3.Set(p.AsInteger());
+								}
+								if (P3.StorageType == StorageType.ElementId)
+								{
+									P3.Set(p.AsElementId());
+								}
 							}
-							if (P2.StorageType == StorageType.Double)
+							catch (Exception e)
 							{
-								P2.Set(p.AsDouble());
+								continue;
 							}
-							if (P2.StorageType == StorageType.Integer)
+							finally
 							{
-								P2.Set(p.AsInteger());
+								progressBar1.Increment(1);
 							}
-							if (P2.StorageType == StorageType.ElementId)
-							{
-								P2.Set(p.AsElementId());
-							}
-						}
-						catch (Exception e)
-						{
-							continue;
-						}
-						finally
-						{
-							progressBar1.Increment(1);
 						}
 					}
 					else

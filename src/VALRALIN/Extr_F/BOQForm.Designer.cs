@@ -179,6 +179,7 @@ namespace ObbeBex.VALRALIN.Extr_F
             this.UserD.TabIndex = 10;
             this.UserD.Text = "User Defined";
             this.UserD.UseVisualStyleBackColor = true;
+            this.UserD.CheckedChanged += new System.EventHandler(this.UserD_CheckedChanged);
             // 
             // Shared
             // 

@@ -292,12 +292,15 @@ namespace ObbeBex.VALRALIN.Extr_F
                     var tanusti = ElementTable.AsEnumerable().Select(x => x.Field<string>("unid")).ToList();
                     foreach (Parameter o in p.NParameterL)
                     {
-                        // Every parameter's owner must already have a row, because its key is
-                        // built the same way as in numericUpDown1_ValueChanged. The list index
-                        // equals the row index because the list was read from the table in row
-                        // order.
-                        int ad = tanusti.IndexOf(o.Element.Id.IntegerValue.ToString() + "@" + o.Element.Document.Title);
-                        ElementTable.Rows[ad][p.ID] = o;
+                        // A parameter goes into its owner's row, a type's parameter into the row
+                        // of each listed element of that type in its document. Keys are built the
+                        // same way as in numericUpDown1_ValueChanged. The list index equals the
+                        // row index because the list was read from the table in row order.
+                        foreach (Element el in IDS.Where(x => x.Document.Title == o.Element.Document.Title && (x.Id.IntegerValue == o.Element.Id.IntegerValue || x.GetTypeId().IntegerValue == o.Element.Id.IntegerValue)))
+                        {
+                            int ad = tanusti.IndexOf(el.Id.IntegerValue.ToString() + "@" + el.Document.Title);
+                            ElementTable.Rows[ad][p.ID] = o;
+                        }
                     }
                 }
             }
