@@ -182,6 +182,7 @@ namespace Autodesk.Revit.DB
             var x = new XElement("Element", new XAttribute("id", e.Id.IntegerValue), new XAttribute("class", e.GetType().Name));
             foreach (var kv in e.A) x.SetAttributeValue(kv.Key, kv.Value);
             if (e.Location is LocationCurve lc) x.SetAttributeValue("curve", Num.Xyz(lc.Curve.GetEndPoint(0), lc.Curve.GetEndPoint(1)));
+            if (e is MEPCurve mc) x.SetAttributeValue("offset", Num.F(mc.LevelOffset));
             if (e.Location is LocationPoint lp) x.SetAttributeValue("location", Num.Xyz(lp.Point));
             if (e.Box != null) x.SetAttributeValue("bbox", Num.Xyz(e.Box.Min, e.Box.Max));
             foreach (var p in e.Params.Where(p => p.get == null))

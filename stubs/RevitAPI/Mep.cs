@@ -106,23 +106,22 @@ namespace Autodesk.Revit.DB
         public ConnectorManager ConnectorManager => new ConnectorManager(this);
         public double Diameter => Dbl("diameter");
         public MEPSystem MEPSystem => A.TryGetValue("system", out var s) ? Document.GetElement(new ElementId(int.Parse(s))) as MEPSystem : null;
+        /// <summary>A new reference level keeps the offset, so the curve moves with the level.</summary>
         public Level ReferenceLevel
         {
             get => Document.GetElement(LevelId) as Level;
-            set { Document.CheckModifiable(); Lift(() => A["level"] = value.Id.ToString()); }
+            set { Document.CheckModifiable(); double offset = LevelOffset; A["level"] = value.Id.ToString(); LevelOffset = offset; }
         }
-        /// <summary>Offset from the reference level; the curve sits at the level's elevation plus this.</summary>
+        /// <summary>Offset from the reference level: the height of the curve's middle above the
+        /// level's elevation, whether the curve was created, moved or dragged by a connection.</summary>
         public double LevelOffset
         {
-            get => Dbl("offset");
-            set { Document.CheckModifiable(); Lift(() => A["offset"] = Num.F(value)); }
-        }
-        double Elevation => ((Document.GetElement(LevelId) as Level)?.Elevation ?? 0) + LevelOffset;
-        void Lift(Action change)
-        {
-            double before = Elevation;
-            change();
-            Translate(new XYZ(0, 0, Elevation - before));
+            get
+            {
+                Curve c = ((LocationCurve)Location).Curve;
+                return (c.GetEndPoint(0).Z + c.GetEndPoint(1).Z) / 2 - ((Document.GetElement(LevelId) as Level)?.Elevation ?? 0);
+            }
+            set { Document.CheckModifiable(); Translate(new XYZ(0, 0, value - LevelOffset)); }
         }
 
         internal override void Loaded()

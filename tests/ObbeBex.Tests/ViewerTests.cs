@@ -34,8 +34,8 @@ namespace ObbeBex.Tests
             cats.SetItemChecked(cats.Items.IndexOf("Walls"), true);
             Run.Click(filter, "OK_Click");
             Assert.True(viewer.Enabled);
-            // By id in the link: 999 names nothing there and is passed over.
-            ById(viewer, "button9_Click", "Link", "501;999;130");
+            // By id in the link: 999 names nothing there and 510 a type; both are passed over.
+            ById(viewer, "button9_Click", "Link", "501;999;510;130");
             // Picked in the host: the pipe 130, whose id the link's wall shares.
             Run.Answer("130");
             Run.Click(viewer, "button8_Click_1");

@@ -30,7 +30,7 @@ namespace ObbeBex.VALRALIN.VALRALINHelp
             if (caller != null) { StartPosition = FormStartPosition.Manual; Location = caller.Location; }
             PIDS = new List<Element>();
             List<Document> docs = new List<Document> { CurrentDocument };
-            docs.AddRange(new FilteredElementCollector(CurrentDocument).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>().Select(x => x.GetLinkDocument()).Where(x => x != null));
+            docs.AddRange(new FilteredElementCollector(CurrentDocument).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>().Select(x => x.GetLinkDocument()).Where(x => x != null).Distinct());
             foreach (Document d in docs)
             {
                 foreach (string cat in new FilteredElementCollector(d).WhereElementIsNotElementType().Where(x => x.Category != null).Select(x => x.Category.Name).Distinct().OrderBy(x => x))

@@ -9,7 +9,8 @@ namespace ObbeBex.VALRALIN.VALRALINHelp
 {
     /// <summary>
     /// Select elements by id, of the document or of a link; ids are typed as the Viewer's id list
-    /// writes them ("101;205;307") and an id that names no element is passed over.
+    /// writes them ("101;205;307"). As in Filter Select, an id that names no model element (none,
+    /// a type, a view or a level) is passed over, and a model linked twice is listed once.
     /// </summary>
     public class IdSelectionForm : System.Windows.Forms.Form
     {
@@ -28,7 +29,7 @@ namespace ObbeBex.VALRALIN.VALRALINHelp
             if (caller != null) { StartPosition = FormStartPosition.Manual; Location = caller.Location; }
             PIDS = new List<Element>();
             Docs = new List<Document> { ActiveDocument };
-            Docs.AddRange(new FilteredElementCollector(ActiveDocument).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>().Select(x => x.GetLinkDocument()).Where(x => x != null));
+            Docs.AddRange(new FilteredElementCollector(ActiveDocument).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>().Select(x => x.GetLinkDocument()).Where(x => x != null).Distinct());
             comboBox1.DataSource = Docs.Select(x => x.Title).ToList();
         }
         private void OK_Click(object sender, EventArgs e)
@@ -37,7 +38,7 @@ namespace ObbeBex.VALRALIN.VALRALINHelp
             foreach (string s in textBox1.Text.Split(new char[] { ';', ',', ' ', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 Element el = int.TryParse(s, out int i) ? d.GetElement(new ElementId(i)) : null;
-                if (el != null)
+                if (el != null && !(el is ElementType) && el.Category != null)
                 {
                     PIDS.Add(el);
                 }
