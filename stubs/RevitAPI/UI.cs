@@ -145,17 +145,20 @@ namespace Autodesk.Revit.UI
     }
 
     /// <summary>Raise runs the handler on the Windows Forms loop, as Revit does when idle.</summary>
-    public class ExternalEvent
+    public class ExternalEvent : IDisposable
     {
         readonly IExternalEventHandler handler;
         ExternalEvent(IExternalEventHandler h) { handler = h; }
         public static ExternalEvent Create(IExternalEventHandler handler) => new ExternalEvent(handler);
+        bool disposed;
         public ExternalEventRequest Raise()
         {
+            if (disposed) return ExternalEventRequest.Denied;
             var ctx = SynchronizationContext.Current ?? new System.Windows.Forms.WindowsFormsSynchronizationContext();
             ctx.Post(_ => handler.Execute(UIApplication.Current), null);
             return ExternalEventRequest.Accepted;
         }
+        public void Dispose() => disposed = true;
     }
 
     public enum ContextualHelpType { Url, ContextId, ChmFile }

@@ -138,8 +138,9 @@ namespace ObbeBex.MEP.ConnectBy_F
                                     result = Result.Succeeded;
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception w)
                             {
+                                TaskDialog.Show("Warning", w.Message);
                             }
                         }
                     }

@@ -137,8 +137,9 @@ namespace ObbeBex.MEP.ConnectPipes_F
                                     result = Result.Succeeded;
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception w)
                             {
+                                TaskDialog.Show("Warning", w.Message);
                             }
                         }
                     }

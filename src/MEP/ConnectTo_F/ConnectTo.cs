@@ -52,8 +52,9 @@ namespace ObbeBex.MEP.ConnectTo_F
                                     result = Result.Succeeded;
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception w)
                             {
+                                TaskDialog.Show("Warning", w.Message);
                             }
                         }
                     }

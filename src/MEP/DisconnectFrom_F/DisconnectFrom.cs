@@ -47,8 +47,9 @@ namespace ObbeBex.MEP.DisconnectFrom_F
                                     result = Result.Succeeded;
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception w)
                             {
+                                TaskDialog.Show("Warning", w.Message);
                             }
                         }
                     }

@@ -221,9 +221,9 @@ namespace ObbeBex.MEP.FF_F
         }
 
         /// <summary>
-        /// Counts the sprinkler ends below a node. A child with no children counts as one, and a
-        /// child with children adds its own total. For example, two end children plus a branch
-        /// serving three ends gives 5.
+        /// Counts the sprinkler ends below a node. A child with no children adds its own count, 1
+        /// for a sprinkler and 0 for an open end, and a child with children adds its own total.
+        /// For example, two sprinkler ends plus a branch serving three ends gives 5.
         /// </summary>
         public int Numers(FFNode ff)
         {
@@ -236,7 +236,7 @@ namespace ObbeBex.MEP.FF_F
                 }
                 else
                 {
-                    q++;
+                    q = q + fF.Counter;
                 }
             }
             return q;
@@ -305,9 +305,10 @@ namespace ObbeBex.MEP.FF_F
                 Element Tee = sprt.Where(x => x.Id.IntegerValue != el.Id.IntegerValue).FirstOrDefault();
                 if (Tee != null)
                 {
-                    // Only neighbours outside this section are followed, so the walk does not step
-                    // back into the section it is building.
-                    List<Element> nextes = GetConn(Tee).Select(x => NexEl(x)).Where(x => x != null).Where(x => !elsid.Select(y => y.IntegerValue).Contains(x.Id.IntegerValue)).ToList();
+                    // Only neighbours outside this section, other than the element the walk came
+                    // from, are followed, so the walk does not step back into this section or
+                    // the parent one.
+                    List<Element> nextes = GetConn(Tee).Select(x => NexEl(x)).Where(x => x != null).Where(x => !elsid.Select(y => y.IntegerValue).Contains(x.Id.IntegerValue) && x.Id.IntegerValue != el.Id.IntegerValue).ToList();
 
                     foreach (Element el2 in nextes)
                     {
@@ -350,7 +351,7 @@ namespace ObbeBex.MEP.FF_F
 
                 if (Reds != null)
                 {
-                    List<Element> nextes = GetConn(Reds).Select(x => NexEl(x)).Where(x => x != null).Where(x => !elsid.Select(y => y.IntegerValue).Contains(x.Id.IntegerValue)).ToList();
+                    List<Element> nextes = GetConn(Reds).Select(x => NexEl(x)).Where(x => x != null).Where(x => !elsid.Select(y => y.IntegerValue).Contains(x.Id.IntegerValue) && x.Id.IntegerValue != el.Id.IntegerValue).ToList();
 
                     foreach (Element el2 in nextes)
                     {

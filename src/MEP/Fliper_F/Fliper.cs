@@ -24,9 +24,9 @@ namespace ObbeBex.MEP.Fliper_F
                 sel.AddCommandLink(TaskDialogCommandLinkId.CommandLink1, "Flip");
                 sel.AddCommandLink(TaskDialogCommandLinkId.CommandLink2, "Undo-Flip");
 
-                // Closing the dialog without a choice leaves res matching neither link, so later
-                // picks commit empty transactions until Esc.
+                // Closing the dialog without a choice cancels the command.
                 TaskDialogResult res = sel.Show();
+                if (res == TaskDialogResult.Cancel) return Result.Cancelled;
 
                 while (true)
                 {

@@ -44,18 +44,18 @@ namespace ObbeBex.MEP.MatchCurve_F
                             t.Start();
                             try
                             {
-                                // If the level or offset cannot be applied the error is swallowed
-                                // and the transaction is still committed with whatever was
-                                // changed.
+                                // If the level or offset cannot be applied the error is shown
+                                // and this curve's change is rolled back.
                                 mp.ReferenceLevel = level;
                                 mp.LevelOffset = offset;
                                 r = Result.Succeeded;
                             }
-                            catch (Exception)
+                            catch (Exception w)
                             {
+                                TaskDialog.Show("Warning", w.Message);
                                 r = Result.Failed;
                             }
-                            t.Commit();
+                            if (r == Result.Failed) t.RollBack(); else t.Commit();
                         }
                     }
                     catch (Exception)
@@ -77,7 +77,7 @@ namespace ObbeBex.MEP.MatchCurve_F
 
             public bool AllowElement(Element elem)
             {
-                if (elem.Category.Name == "Ducts" || elem.Category.Name == "Pipes" || elem.Category.Name == "Conduits" || elem.Category.Name == "Cable Trays")
+                if (elem.Category?.Name == "Ducts" || elem.Category?.Name == "Pipes" || elem.Category?.Name == "Conduits" || elem.Category?.Name == "Cable Trays")
                 {
                     return true;
                 }

@@ -83,8 +83,8 @@ namespace ObbeBex.MEP.Split_F
                         double spoolmax = double.Parse(TBSMAX);
                         if (PipeTypeFilter == "All Pipe Types" || PipeTypeFilter == pt1)
                         {
-                            // Errors from the edits are swallowed, so anything changed before a
-                            // failure is still committed below.
+                            // An error from the edits is shown and everything changed before it
+                            // is rolled back.
                             try
                             {
                                 MoveUNM(doc, nm, pipemax, spoolmax);
@@ -98,8 +98,11 @@ namespace ObbeBex.MEP.Split_F
                                     CutCurves(doc, last, pipemax, spoolmax);
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception w)
                             {
+                                TaskDialog.Show("Warning", w.Message);
+                                t.RollBack();
+                                return this.CommandResult = Result.Failed;
                             }
                         }
                         this.CommandResult = Result.Succeeded;

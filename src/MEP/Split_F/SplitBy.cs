@@ -32,33 +32,38 @@ namespace ObbeBex.MEP.Split_F
 
                 var U1Id = PlumbingUtils.BreakCurve(doc, el.Id, Po);
                 Element U1 = doc.GetElement(U1Id);
+                int id = 0;
 
                 foreach (Connector CoA in GetConn(el))
                 {
                     foreach (Connector CoB in GetConn(U1))
                     {
                         // The two pieces' connectors meet at the break point, and a union is
-                        // placed there. A failed union is skipped.
+                        // placed there. If it fails, id stays 0 and this run is neither split
+                        // further nor moved.
                         if (CoA.Origin.IsAlmostEqualTo(CoB.Origin))
                         {
                             try
                             {
-                                int id = doc.Create.NewUnionFitting(CoA, CoB).Id.IntegerValue;
+                                id = doc.Create.NewUnionFitting(CoA, CoB).Id.IntegerValue;
                             }
                             catch (Exception) { }
                         }
                     }
                 }
 
-                var CLA = el.LookupParameter("Length").AsDouble() * 304.8;
-                var CLB = U1.LookupParameter("Length").AsDouble() * 304.8;
-                // Recurses on el while the two pieces together exceed pipe + spool.
-                if (CLA + CLB > pipe + spool)
+                if (id > 0)
                 {
-                    CutCurves(doc, el, pipe, spool);
+                    var CLA = el.LookupParameter("Length").AsDouble() * 304.8;
+                    var CLB = U1.LookupParameter("Length").AsDouble() * 304.8;
+                    // Recurses on el while the two pieces together exceed pipe + spool.
+                    if (CLA + CLB > pipe + spool)
+                    {
+                        CutCurves(doc, el, pipe, spool);
+                    }
+                    // This also runs on the way back out of every recursion level.
+                    MoveUNM(doc, AllEl(new List<Element>() { el }), pipe, spool);
                 }
-                // This also runs on the way back out of every recursion level.
-                MoveUNM(doc, AllEl(new List<Element>() { el }), pipe, spool);
             }
 
         }
@@ -175,13 +180,18 @@ namespace ObbeBex.MEP.Split_F
         {
             // Walks the chain from the last element, appending neighbours not yet listed. It stops
             // on a pipe with one neighbour, or on a union with one neighbour, which is then
-            // dropped so the list ends on a pipe.
+            // dropped so the list ends on a pipe, or when no new neighbour is found.
+            int count = els.Count;
             foreach (Element el in NexE(els.Last()))
             {
                 if (!els.Select(e => e.Id).ToList().Contains(el.Id))
                 {
                     els.Add(el);
                 }
+            }
+            if (els.Count == count)
+            {
+                return els;
             }
             if (els.Last().Category.Name == "Pipes" && NexE(els.Last()).Count == 1 && els.Last().Id != els.First().Id)
             {

@@ -138,6 +138,11 @@ namespace ObbeBex.MEP.Split_F
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                External1?.Dispose();
+                External2?.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -311,7 +316,7 @@ namespace ObbeBex.MEP.Split_F
     {
         public bool AllowElement(Element elem)
         {
-            if (elem.Category.Name == "Pipes")
+            if (elem.Category?.Name == "Pipes")
             {
                 return true;
             }

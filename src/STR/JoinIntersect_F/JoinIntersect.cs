@@ -38,7 +38,8 @@ namespace ObbeBex.STR.JoinIntersect_F
                         // Both bounding-box corners are widened by 0.01 internal feet so that
                         // elements that only touch still pass the intersect filter.
                         // get_BoundingBox can return null for an element with no box in the active
-                        // view.
+                        // view; such an element is passed over.
+                        if (selectedstructuralfoundationlist[i].get_BoundingBox(doc.ActiveView) == null) continue;
                         XYZ minxyzstructuralframing = selectedstructuralfoundationlist[i].get_BoundingBox(doc.ActiveView).Min - new XYZ(0.01, 0.01, 0.01);
                         XYZ maxxyzstructuralframing = selectedstructuralfoundationlist[i].get_BoundingBox(doc.ActiveView).Max + new XYZ(0.01, 0.01, 0.01);
                         BoundingBoxIntersectsFilter structuralframingFilterinbox = new BoundingBoxIntersectsFilter(new Outline(minxyzstructuralframing, maxxyzstructuralframing));

@@ -446,7 +446,7 @@ namespace ObbeBex.VALRALIN.CopyP_F
 
         /// <summary>
         /// The list needs both an Instance/Type choice and a Shared/Built In/User Def choice. Type
-        /// parameters are read from each element's type.
+        /// parameters are read from each element's type, and an element without one adds none.
         /// </summary>
         private void PTypeFill()
         {
@@ -458,8 +458,8 @@ namespace ObbeBex.VALRALIN.CopyP_F
                     // "Comments" string parameter give one entry whose NParameterL holds three
                     // parameters. Shared parameters get the first member's GUID as ID, and the
                     // rest get its integer id.
-                    var V = IDS.SelectMany(x => IP.Checked ? x.Parameters.Cast<Parameter>() : x.Document.GetElement(x.GetTypeId()).Parameters.
-                    Cast<Parameter>()).
+                    var V = IDS.SelectMany(x => IP.Checked ? x.Parameters.Cast<Parameter>() : x.Document.GetElement(x.GetTypeId())?.Parameters.
+                    Cast<Parameter>() ?? Enumerable.Empty<Parameter>()).
                    Where(x => x.StorageType != StorageType.None).Where(y => Shared.Checked ? y.IsShared :
                    BuiltIn.Checked ? (y.Definition as InternalDefinition).BuiltInParameter != BuiltInParameter.INVALID :
                    (y.Definition as InternalDefinition).BuiltInParameter == BuiltInParameter.INVALID).
@@ -471,7 +471,7 @@ namespace ObbeBex.VALRALIN.CopyP_F
                        ID = x.First().IsShared ? x.First().GUID.ToString() : x.First().Id.IntegerValue.ToString(),
                        NParameterL = x.ToList()
                    });
-                    PType.DataSource = V.ToList();
+                    PType.DataSource = V.OrderBy(x => x.SetName).ToList();
                     PType.DisplayMember = "SetName";
                 }
             }
@@ -486,6 +486,7 @@ namespace ObbeBex.VALRALIN.CopyP_F
                 BuiltIn1.Enabled = true;
                 UserD1.Enabled = true;
                 TP1.Enabled = true;
+                PTypeFill1();
             }
         }
 
@@ -507,8 +508,8 @@ namespace ObbeBex.VALRALIN.CopyP_F
             {
                 if (BuiltIn1.Checked || UserD1.Checked || Shared1.Checked)
                 {
-                    var V = IDS.SelectMany(x => IP1.Checked ? x.Parameters.Cast<Parameter>() : x.Document.GetElement(x.GetTypeId()).Parameters.
-                    Cast<Parameter>()).
+                    var V = IDS.SelectMany(x => IP1.Checked ? x.Parameters.Cast<Parameter>() : x.Document.GetElement(x.GetTypeId())?.Parameters.
+                    Cast<Parameter>() ?? Enumerable.Empty<Parameter>()).
                    Where(x => x.StorageType != StorageType.None).Where(y => Shared1.Checked ? y.IsShared :
                    BuiltIn1.Checked ? (y.Definition as InternalDefinition).BuiltInParameter != BuiltInParameter.INVALID :
                    (y.Definition as InternalDefinition).BuiltInParameter == BuiltInParameter.INVALID).
@@ -520,7 +521,7 @@ namespace ObbeBex.VALRALIN.CopyP_F
                        ID = x.First().IsShared ? x.First().GUID.ToString() : x.First().Id.IntegerValue.ToString(),
                        NParameterL = x.ToList()
                    });
-                    PType1.DataSource = V.Where(x => x.StorageKind == StorageType.String || x.StorageKind == st).ToList();
+                    PType1.DataSource = V.Where(x => x.StorageKind == StorageType.String || x.StorageKind == st).OrderBy(x => x.SetName).ToList();
                     PType1.DisplayMember = "SetName";
                 }
             }
@@ -660,7 +661,6 @@ namespace ObbeBex.VALRALIN.CopyP_F
             PType.Location = new System.Drawing.Point(123, 86);
             PType.Name = "PType";
             PType.Size = new System.Drawing.Size(330, 21);
-            PType.Sorted = true;
             PType.TabIndex = 6;
             PType.SelectedIndexChanged += new EventHandler(PType_SelectedIndexChanged);
             // 
@@ -871,7 +871,6 @@ namespace ObbeBex.VALRALIN.CopyP_F
             PType1.Location = new System.Drawing.Point(125, 58);
             PType1.Name = "PType1";
             PType1.Size = new System.Drawing.Size(328, 21);
-            PType1.Sorted = true;
             PType1.TabIndex = 32;
             PType1.SelectedIndexChanged += new EventHandler(PType1_SelectedIndexChanged);
             // 

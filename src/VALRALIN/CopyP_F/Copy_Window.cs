@@ -44,11 +44,11 @@ namespace ObbeBex.VALRALIN.CopyP_F
 	{
 		/// <summary>
 		/// Elements are the same when their ids and owning document titles match; id 12 in "Block"
-		/// keys as "12Block".
+		/// keys as "12@Block".
 		/// </summary>
 		public bool Equals(Element x, Element y)
 		{
-			if ((x.Id.IntegerValue.ToString() + x.Document.Title) == (y.Id.IntegerValue.ToString() + y.Document.Title))
+			if ((x.Id.IntegerValue.ToString() + "@" + x.Document.Title) == (y.Id.IntegerValue.ToString() + "@" + y.Document.Title))
 			{
 				return true;
 			}
@@ -60,7 +60,7 @@ namespace ObbeBex.VALRALIN.CopyP_F
 		}
 		public int GetHashCode(Element obj)
 		{
-			return (obj.Id.IntegerValue.ToString() + obj.Document.Title).GetHashCode();
+			return (obj.Id.IntegerValue.ToString() + "@" + obj.Document.Title).GetHashCode();
 		}
 	}
 
@@ -137,9 +137,8 @@ namespace ObbeBex.VALRALIN.CopyP_F
 			DefaultOpenFromCloudCallback DF = new DefaultOpenFromCloudCallback();
 			CallBack Cb = new CallBack();
 
-			// Worksets stay closed on open, so the copy works on element data without loading
-			// workset contents.
-			WorksetConfiguration wc = new WorksetConfiguration(WorksetConfigurationOption.CloseAllWorksets);
+			// All worksets are opened, so elements on user worksets are loaded and take the values.
+			WorksetConfiguration wc = new WorksetConfiguration(WorksetConfigurationOption.OpenAllWorksets);
 
 			TransactWithCentralOptions T = new TransactWithCentralOptions();
 			RelinquishOptions rel = new RelinquishOptions(false);
@@ -197,7 +196,7 @@ namespace ObbeBex.VALRALIN.CopyP_F
 					{
 						#region Cloud
 						// Reached when the workshared route throws; if the cloud route throws too,
-						// this document is skipped with no message.
+						// the error is shown and this document is skipped.
 						try
 						{
 							{
@@ -219,7 +218,8 @@ namespace ObbeBex.VALRALIN.CopyP_F
 							}
 						} catch(Exception g)
 						{
-
+							TaskDialog.Show("Warning", g.Message);
+							CommandResult = Result.Failed;
 						}
 						#endregion
 					}
@@ -260,7 +260,7 @@ namespace ObbeBex.VALRALIN.CopyP_F
 			SecondaryDataList.Clear();
 			Vals.Clear();
 			Close();
-			return Result.Succeeded;
+			return CommandResult;
 		}
 		/// <summary>
 		/// D is the document the parameters were read from, d the one being written. Only
@@ -466,7 +466,9 @@ namespace ObbeBex.VALRALIN.CopyP_F
 			{
 				ElementId ei = P.Element.Id;
 				Element e = d.GetElement(ei);
-				PL1.Add(FindParameter(e, L));
+				// An element not found in d, or without the parameter, is passed over.
+				Parameter p = e == null ? null : FindParameter(e, L);
+				if (p != null) PL1.Add(p);
 			}
 			return PL1;
 		}

@@ -298,8 +298,11 @@ namespace ObbeBex.VALRALIN.ElSelection_F {
 			foreach (var el in IDS) {
 				if (el.Document.Title == doc.Title) {
 					var Bbx = el.get_BoundingBox(doc.ActiveView);
-					mn.Add(Bbx.Min);
-					mx.Add(Bbx.Max);
+					// An element with no box in the active view adds nothing to the extent.
+					if (Bbx != null) {
+						mn.Add(Bbx.Min);
+						mx.Add(Bbx.Max);
+					}
 				}
 				else {
 					var collector = new FilteredElementCollector(doc);
@@ -314,8 +317,10 @@ namespace ObbeBex.VALRALIN.ElSelection_F {
 						// before they are merged with the host boxes.
 						var transform = link.GetTotalTransform();
 						var l2 = l.get_BoundingBox(doc.ActiveView);
-						mn.Add(transform.OfPoint(l2.Min));
-						mx.Add(transform.OfPoint(l2.Max));
+						if (l2 != null) {
+							mn.Add(transform.OfPoint(l2.Min));
+							mx.Add(transform.OfPoint(l2.Max));
+						}
 					}
 				}
 			}
@@ -351,6 +356,7 @@ namespace ObbeBex.VALRALIN.ElSelection_F {
 				}
 				catch (System.Exception) { }
 			}
+			views = views.OrderBy(x => x.Name).ToList();
 			if ((comboBox3.SelectedItem as string) == "Floor Plan") {
 				comboBox1.DataSource = views.Where(x => x.ViewType == ViewType.FloorPlan).ToList();
 				comboBox1.Enabled = true;
@@ -381,8 +387,8 @@ namespace ObbeBex.VALRALIN.ElSelection_F {
 			button2.Enabled = false;
 			button4.Enabled = false;
 			button10.Enabled = false;
-			if (doc.ActiveView.Name != (comboBox1.SelectedItem as string)) {
-				if ((comboBox1.SelectedItem as string) == "New 3D") {
+			if (doc.ActiveView.Name != (comboBox1.SelectedItem as View)?.Name) {
+				if ((comboBox1.SelectedItem as View)?.Name == "New 3D") {
 					button10.Enabled = false;
 				}
 				else { button10.Enabled = true; }
@@ -516,7 +522,6 @@ namespace ObbeBex.VALRALIN.ElSelection_F {
 			comboBox1.Location = new Point(50, 47);
 			comboBox1.Name = "comboBox1";
 			comboBox1.Size = new Size(243, 21);
-			comboBox1.Sorted = true;
 			comboBox1.TabIndex = 0;
 			comboBox1.SelectedIndexChanged += new System.EventHandler(comboBox1_SelectedIndexChanged);
 			// 

@@ -66,7 +66,6 @@ namespace ObbeBex.VALRALIN.Extr_F
             this.PType.Margin = new System.Windows.Forms.Padding(3, 2, 3, 2);
             this.PType.Name = "PType";
             this.PType.Size = new System.Drawing.Size(233, 21);
-            this.PType.Sorted = true;
             this.PType.TabIndex = 8;
             // 
             // IP

@@ -11,7 +11,7 @@ namespace ObbeBex.VALRALIN.Extr_F
     {
         public bool Equals(Autodesk.Revit.DB.Element x, Autodesk.Revit.DB.Element y)
         {
-            if (x.Id.IntegerValue.ToString() +  x.Document.Title==y.Id.IntegerValue.ToString() + y.Document.Title)
+            if (x.Id.IntegerValue.ToString() + "@" + x.Document.Title == y.Id.IntegerValue.ToString() + "@" + y.Document.Title)
             {
                 return true;
             }
@@ -25,7 +25,7 @@ namespace ObbeBex.VALRALIN.Extr_F
         /// </summary>
         public int GetHashCode(Autodesk.Revit.DB.Element obj)
         {
-            return (obj.Id.IntegerValue.ToString() + obj.Document.Title).GetHashCode();
+            return (obj.Id.IntegerValue.ToString() + "@" + obj.Document.Title).GetHashCode();
         }
     }
 }

@@ -114,6 +114,8 @@ namespace ObbeBex.VALRALIN.Extr_F
             // Removing first lets one click switch direction. Choosing the already ticked
             // direction only removes the key. Removing an absent key does nothing.
             SItems.Remove(dataGridView1.Columns[ColumnIndex].Name);
+            // Rebuilt so that a key added now comes after every remaining key.
+            SItems = SItems.ToDictionary(x => x.Key, x => x.Value);
             if (!ascendingToolStripMenuItem.Checked)
             {
                 SItems.Add(dataGridView1.Columns[ColumnIndex].Name, 1);
@@ -125,6 +127,7 @@ namespace ObbeBex.VALRALIN.Extr_F
         {
             menu.Hide();
             SItems.Remove(dataGridView1.Columns[ColumnIndex].Name);
+            SItems = SItems.ToDictionary(x => x.Key, x => x.Value);
             if (!descendingToolStripMenuItem.Checked)
             {
                 SItems.Add(dataGridView1.Columns[ColumnIndex].Name, 2);
@@ -176,7 +179,7 @@ namespace ObbeBex.VALRALIN.Extr_F
                         }
                     }
                     // Sorted on padded strings from GetVal, so digit runs compare by numeric size.
-                    SourceTable = d.CopyToDataTable();
+                    SourceTable = SourceTable.Rows.Count == 0 ? SourceTable : d.CopyToDataTable();
                 }
                 if (SItems.Values.ToList()[0] == 2)
                 {
@@ -194,15 +197,16 @@ namespace ObbeBex.VALRALIN.Extr_F
 
                         }
                     }
-                    SourceTable = d.CopyToDataTable();
+                    SourceTable = SourceTable.Rows.Count == 0 ? SourceTable : d.CopyToDataTable();
                 }
                 dataGridView1.DataSource = SourceTable;
             }
             else
             {
                 dataGridView1.DataSource = null;
-                // With no sort keys, rows fall back to the text order of unid.
-                SourceTable = SourceTable.AsEnumerable().OrderBy(r => r.Field<string>("unid")).CopyToDataTable();
+                // With no sort keys, rows fall back to the text order of unid. A table with no rows
+                // is kept as it is.
+                SourceTable = SourceTable.Rows.Count == 0 ? SourceTable : SourceTable.AsEnumerable().OrderBy(r => r.Field<string>("unid")).CopyToDataTable();
                 dataGridView1.DataSource = SourceTable;
             }
         }
@@ -256,14 +260,14 @@ namespace ObbeBex.VALRALIN.Extr_F
 
         /// <summary>
         /// Reads the leading number of the display string: the first space-separated token, cut at
-        /// the first character that is neither a digit nor a dot. "12.50 m²" gives 12.5. Unparsable
-        /// text or a null parameter gives 0.
+        /// the first character that is neither a digit, a dot nor a minus. "12.50 m²" gives 12.5,
+        /// whatever the machine's culture. Unparsable text or a null parameter gives 0.
         /// </summary>
         public double GetD(Parameter p)
         {
             try
             {
-                var v = double.Parse(new string(p.AsValueString().Split(' ').First().TakeWhile(x => char.IsDigit(x) || x == '.').ToArray()));
+                var v = double.Parse(new string(p.AsValueString().Split(' ').First().TakeWhile(x => char.IsDigit(x) || x == '.' || x == '-').ToArray()), System.Globalization.CultureInfo.InvariantCulture);
                 return v;
             }
             catch (Exception)
@@ -289,14 +293,15 @@ namespace ObbeBex.VALRALIN.Extr_F
         /// <summary>
         /// Sort key: every digit run is left-padded to 10 digits so text order follows numeric
         /// order. For example, "Level 2" becomes "Level 0000000002" and sorts before "Level
-        /// 0000000010". Runs longer than 10 digits stay as they are. A null parameter gives "".
+        /// 0000000010". Runs longer than 10 digits, and fraction digits after a dot, stay as they
+        /// are, so 2.10 sorts before 2.5. A null parameter gives "".
         /// </summary>
         public string GetVal(Parameter P)
         {
             try
             {
                 var val = string.IsNullOrEmpty(P.AsString()) ? P.AsValueString() : P.AsString();
-                string pattern = @"[0-9]+";
+                string pattern = @"(?<![.0-9])[0-9]+";
                 string input = val;
                 string paddedValue = System.Text.RegularExpressions.Regex.Replace(input, pattern, match => match.Value.PadLeft(10, '0'));
                 return paddedValue;

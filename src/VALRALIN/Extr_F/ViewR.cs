@@ -88,8 +88,10 @@ namespace ObbeBex.VALRALIN.Extr_F
         {
             menu.Hide();
             // Removing first and re-adding only when the item was unchecked makes each click a
-            // toggle. Clicking an already checked direction clears the sort on this column.
+            // toggle. Clicking an already checked direction clears the sort on this column. The
+            // keys are rebuilt so that a key added now comes after every remaining key.
             BOQForm.SItems.Remove(dataGridView1.Columns[CI].Name);
+            BOQForm.SItems = BOQForm.SItems.ToDictionary(x => x.Key, x => x.Value);
             if (!ascendingToolStripMenuItem.Checked)
                 BOQForm.SItems.Add(dataGridView1.Columns[CI].Name, 1);
             Sorter();
@@ -99,6 +101,7 @@ namespace ObbeBex.VALRALIN.Extr_F
         {
             menu.Hide();
             BOQForm.SItems.Remove(dataGridView1.Columns[CI].Name);
+            BOQForm.SItems = BOQForm.SItems.ToDictionary(x => x.Key, x => x.Value);
             if (!descendingToolStripMenuItem.Checked)
                 BOQForm.SItems.Add(dataGridView1.Columns[CI].Name, 2);
             Sorter();
@@ -147,7 +150,7 @@ namespace ObbeBex.VALRALIN.Extr_F
                             ordered = ordered.ThenByDescending(r => GetVal(r.Field<Parameter>(BOQForm.SItems.Keys.ToList()[thisI])));
                         }
                     }
-                    BOQForm.ElementTable = ordered.CopyToDataTable();
+                    BOQForm.ElementTable = BOQForm.ElementTable.Rows.Count == 0 ? BOQForm.ElementTable : ordered.CopyToDataTable();
                 }
                 if (BOQForm.SItems.Values.ToList()[0] == 2)
                 {
@@ -166,16 +169,17 @@ namespace ObbeBex.VALRALIN.Extr_F
                             ordered = ordered.ThenByDescending(r => GetVal(r.Field<Parameter>(BOQForm.SItems.Keys.ToList()[thisI])));
                         }
                     }
-                    BOQForm.ElementTable = ordered.CopyToDataTable();
+                    BOQForm.ElementTable = BOQForm.ElementTable.Rows.Count == 0 ? BOQForm.ElementTable : ordered.CopyToDataTable();
                 }
 
                 dataGridView1.DataSource = BOQForm.ElementTable;
             }
             else
             {
-                // With no sort keys the rows go back to plain string order of "unid".
+                // With no sort keys the rows go back to plain string order of "unid". A table with
+                // no rows is kept as it is.
                 dataGridView1.DataSource = null;
-                BOQForm.ElementTable = (from r in BOQForm.ElementTable.AsEnumerable()
+                BOQForm.ElementTable = BOQForm.ElementTable.Rows.Count == 0 ? BOQForm.ElementTable : (from r in BOQForm.ElementTable.AsEnumerable()
                               orderby r.Field<string>("unid")
                               select r).CopyToDataTable();
                 dataGridView1.DataSource = BOQForm.ElementTable;
@@ -232,9 +236,10 @@ namespace ObbeBex.VALRALIN.Extr_F
         {
             try
             {
-                // This reads the leading number of the formatted value, so "12.5 m²" gives 12.5. A
-                // null parameter, or text with no leading digit, gives 0.
-                return double.Parse(new string(p.AsValueString().Split(' ').First().TakeWhile(x => Char.IsDigit(x) || x == '.').ToArray()));
+                // This reads the leading number of the formatted value, so "12.5 m²" gives 12.5
+                // whatever the machine's culture. A null parameter, or text with no leading digit,
+                // gives 0.
+                return double.Parse(new string(p.AsValueString().Split(' ').First().TakeWhile(x => Char.IsDigit(x) || x == '.' || x == '-').ToArray()), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
@@ -259,8 +264,9 @@ namespace ObbeBex.VALRALIN.Extr_F
         {
             try
             {
-                // Digit runs longer than 10 stay as they are. A null parameter gives an empty key.
-                return Regex.Replace(string.IsNullOrEmpty(P.AsString()) ? P.AsValueString() : P.AsString(), "[0-9]+", match => match.Value.PadLeft(10, '0'));
+                // Digit runs longer than 10, and fraction digits after a dot, stay as they are. A
+                // null parameter gives an empty key.
+                return Regex.Replace(string.IsNullOrEmpty(P.AsString()) ? P.AsValueString() : P.AsString(), "(?<![.0-9])[0-9]+", match => match.Value.PadLeft(10, '0'));
             }
             catch (Exception)
             {

@@ -60,6 +60,8 @@ namespace ObbeBex.VALRALIN.Num_F
 						try
 						{
 							Entity ent = E.GetEntity(schema);
+							// An element without an entity of this schema gets a new one.
+							if (!ent.IsValid()) ent = new Entity(schema);
 
 							// The instance parameter wins; the type's parameter is read only when
 							// the instance has none, and elements with neither are left as they
@@ -86,7 +88,7 @@ namespace ObbeBex.VALRALIN.Num_F
 						}
 					}
 					t.Commit();
-					CommandResult = Result.Succeeded;
+					if (CommandResult != Result.Failed) CommandResult = Result.Succeeded;
 
 				}
 			}

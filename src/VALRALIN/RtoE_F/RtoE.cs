@@ -99,9 +99,10 @@ namespace ObbeBex.VALRALIN.RtoE_F
                     .GetSectionData(SectionType.Body);
 
                 // The body section's row 0 holds the column headings, so headings and values go to
-                // the sheet in one pass.
-                C = TSD.NumberOfColumns;
-                R = TSD.NumberOfRows;
+                // the sheet in one pass. The table's size is kept apart from the element count
+                // that GetD leaves for Data To Excel and Data To Revit.
+                int C = TSD.NumberOfColumns;
+                int R = TSD.NumberOfRows;
 
                 ExcelPackage pack = new ExcelPackage();
                 ExcelWorksheet SW = pack.Workbook.Worksheets.Add("TBL");
@@ -135,7 +136,10 @@ namespace ObbeBex.VALRALIN.RtoE_F
                     TaskDialog.Show("Warning", "Please Close the File");
                 }
             }
-            catch (Exception) { }
+            catch (Exception w)
+            {
+                TaskDialog.Show("Warning", w.Message);
+            }
         }
 
         private void GetD_Click(object sender, EventArgs e)
@@ -265,11 +269,13 @@ namespace ObbeBex.VALRALIN.RtoE_F
                             {
                                 if (Arrp[i, j] != null)
                                 {
-                                    // Only text parameters are written back; numeric and id
-                                    // parameters keep their values even if edited in the sheet. A
-                                    // failed Set, such as on a read-only parameter, is skipped so
-                                    // the other cells still go in.
-                                    if (Arrp[i, j].StorageType == StorageType.String)
+                                    // Only text parameters are written back, and only cells
+                                    // edited since the export, so an unedited row does not undo
+                                    // an edit of a type's parameter in another row. Numeric and
+                                    // id parameters keep their values even if edited in the
+                                    // sheet. A failed Set, such as on a read-only parameter, is
+                                    // skipped so the other cells still go in.
+                                    if (Arrp[i, j].StorageType == StorageType.String && Arri2[i, j] != (Arri1[i, j] ?? ""))
                                     {
                                         try
                                         {
@@ -306,7 +312,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
 
         /// <summary>
         /// Negative ids are built-in parameters; other ids name a parameter element. Each branch
-        /// looks on the instance first and falls back to the element's type.
+        /// looks on the instance first and falls back to the element's type, if it has one.
         /// </summary>
         public Parameter GetP(ElementId pe, Element el)
         {
@@ -319,7 +325,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
                     if (P1 == null)
                     {
                         P1 = doc.GetElement(el.GetTypeId())
-                            .get_Parameter((BuiltInParameter)pe.IntegerValue);
+                            ?.get_Parameter((BuiltInParameter)pe.IntegerValue);
                         return P1;
                     }
                     else return P1;
@@ -337,7 +343,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
                         // then read by GUID.
                         if (el.LookupParameter(SPB.GetDefinition().Name) == null)
                         {
-                            return doc.GetElement(el.GetTypeId()).get_Parameter(GUI);
+                            return doc.GetElement(el.GetTypeId())?.get_Parameter(GUI);
                         }
                         else
                         {
@@ -352,7 +358,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
                         if (P1 == null)
                         {
                             P1 = doc.GetElement(el.GetTypeId())
-                                .get_Parameter(defi1);
+                                ?.get_Parameter(defi1);
                             return P1;
                         }
                         else return P1;

@@ -19,13 +19,15 @@ namespace ObbeBex.VALRALIN.RtoE_F
     public class RtoExR : IExternalCommand
     {
         /// <summary>
-        /// These statics carry the exported schedule, its size and the cell-to-parameter map from
-        /// an export run to a later apply run. Exporting another schedule replaces them.
+        /// These statics carry the exported schedule, its size, the cell-to-parameter map and the
+        /// exported values from an export run to a later apply run. Exporting another schedule
+        /// replaces them.
         /// </summary>
         public static ViewSchedule CurrentSchedule { get; set; }
         public static int ColumnCount { get; set; }
         public static int RowCount { get; set; }
         public static Parameter[,] Arrp { get; set; }
+        public static string[,] ExportData { get; set; }
 
         // Main Method for Execution
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
@@ -81,6 +83,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
                                 k += 1;
                             }
                         }
+                        ExportData = Data;
                         ExcelPackage package = new ExcelPackage();
                         ExcelWorksheet ws = package.Workbook.Worksheets.Add("SCH");
                         for (int k = 0; k < RowCount; k++)
@@ -163,12 +166,13 @@ namespace ObbeBex.VALRALIN.RtoE_F
                                 {
                                     for (int l = 0; l < ColumnCount; l++)
                                     {
-                                        // Only parameters that store text are written. Every such
-                                        // cell is set whether or not it was edited, and an empty
-                                        // cell sets an empty string.
+                                        // Only parameters that store text are written, and only
+                                        // cells edited since the export, so an unedited row does
+                                        // not undo an edit of a type's parameter in another row.
+                                        // An emptied cell sets an empty string.
                                         if (Arrp[k, l] != null)
                                         {
-                                            if (Arrp[k, l].StorageType == StorageType.String)
+                                            if (Arrp[k, l].StorageType == StorageType.String && Data[k, l] != (ExportData[k, l] ?? ""))
                                             {
                                                 try
                                                 {
@@ -214,7 +218,8 @@ namespace ObbeBex.VALRALIN.RtoE_F
         }
         /// <summary>
         /// Returns the element's own parameter for the column id, or the same parameter on the
-        /// element's type when the element lacks it. A null id gives null.
+        /// element's type when the element lacks it. A null id, or an element with neither, gives
+        /// null.
         /// </summary>
         public Parameter GetP(Document doc, ElementId pe, Element el)
         {
@@ -227,7 +232,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
                     Parameter qd = el.get_Parameter((BuiltInParameter)pe.IntegerValue);
                     if (qd == null)
                     {
-                        qd = doc.GetElement(el.GetTypeId()).get_Parameter((BuiltInParameter)pe.IntegerValue);
+                        qd = doc.GetElement(el.GetTypeId())?.get_Parameter((BuiltInParameter)pe.IntegerValue);
                         return qd;
                     }
                     else
@@ -243,7 +248,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
                         Parameter q = el.get_Parameter(d);
                         if (q == null)
                         {
-                            q = doc.GetElement(el.GetTypeId()).get_Parameter(d);
+                            q = doc.GetElement(el.GetTypeId())?.get_Parameter(d);
                             return q;
                         }
                         else
@@ -259,7 +264,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
                         // parameter itself is then fetched by GUID.
                         if (el.LookupParameter(d.GetDefinition().Name) == null)
                         {
-                            return doc.GetElement(el.GetTypeId()).get_Parameter(g);
+                            return doc.GetElement(el.GetTypeId())?.get_Parameter(g);
                         }
                         else
                         {

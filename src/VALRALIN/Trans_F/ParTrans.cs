@@ -54,8 +54,7 @@ namespace ObbeBex.VALRALIN.Trans_F
                 {
                     trans.Start();
                     OPerate(doc2);
-                    trans.Commit();
-                    r = Result.Succeeded;
+                    if (r == Result.Succeeded) trans.Commit();
                 }
             }
             else
@@ -101,8 +100,7 @@ namespace ObbeBex.VALRALIN.Trans_F
                     {
                         trans.Start();
                         OPerate(doc3);
-                        trans.Commit();
-                        r = Result.Succeeded;
+                        if (r == Result.Succeeded) trans.Commit();
                     }
                     // Relinquish options set above return every workset type and checked-out
                     // element, and the local file is saved before and after the sync.
@@ -126,8 +124,7 @@ namespace ObbeBex.VALRALIN.Trans_F
                         {
                             trans.Start();
                             OPerate(doc3);
-                            trans.Commit();
-                            r = Result.Succeeded;
+                            if (r == Result.Succeeded) trans.Commit();
                         }
                         doc3.SynchronizeWithCentral(tco, swcl);
                         doc3.Close(true);
@@ -198,8 +195,8 @@ namespace ObbeBex.VALRALIN.Trans_F
             }
             catch (Exception)
             {
-                // Any exception leaves r as Failed, but the caller still commits the transaction
-                // it opened.
+                // Any exception leaves r as Failed, and the caller then leaves the transaction it
+                // opened uncommitted.
                 r = Result.Failed;
             }
         }
