@@ -26,7 +26,7 @@ namespace ObbeBex.Tests
             StandIn.AnswerMessageBoxes();
             Run.Command(new CopyP(), app);
             var form = Run.Window<CopyP>();
-            foreach (var (document, ids) in new[] { ("Params", "701;702"), ("PLink", "801") })
+            foreach (var (document, ids) in new[] { ("Params", "701;702"), ("PLink", "801;802") })
             {
                 Run.Click(form, "button5_Click");
                 var byId = Run.Window<IdSelectionForm>();
@@ -34,8 +34,11 @@ namespace ObbeBex.Tests
                 Run.Control<TextBox>(byId, "textBox1").Text = ids;
                 Run.Click(byId, "OK_Click");
             }
-            Assert.Equal(3, CopyP.IDS.Count);
+            Assert.Equal(4, CopyP.IDS.Count);
             Run.Click(form, "Load_Click");
+            // Meanwhile 802 is deleted from the link's central model; the copy passes over it.
+            string central = Path.Combine(Run.Dir, "plink.xml");
+            File.WriteAllText(central, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(central), "  <Element id=\"802\".*\n", ""));
             // A typed value into Mark, kept for later ("No").
             Run.Control<TextBox>(form, "textBox1").Text = "X";
             Run.Control<RadioButton>(form, "IP1").Checked = true;
@@ -80,6 +83,43 @@ namespace ObbeBex.Tests
             Assert.Equal("C2", doc.GetElement(new ElementId(720)).LookupParameter("Type Mark").AsString());
             Assert.Equal("C2", doc.GetElement(new ElementId(701)).LookupParameter("Tag").AsString());
             Assert.Equal("C2", doc.GetElement(new ElementId(702)).LookupParameter("Tag").AsString());
+        }
+
+        [Fact]
+        public void CopyValues_WarnsWhenLinkCannotBeWritten()
+        {
+            var app = Run.Open("params.xml");
+            StandIn.AnswerMessageBoxes();
+            Run.Command(new CopyP(), app);
+            var form = Run.Window<CopyP>();
+            Run.Click(form, "button5_Click");
+            Run.Control<ComboBox>(Run.Window<IdSelectionForm>(), "comboBox1").SelectedItem = "PLink";
+            Run.Control<TextBox>(Run.Window<IdSelectionForm>(), "textBox1").Text = "801";
+            Run.Click(Run.Window<IdSelectionForm>(), "OK_Click");
+            Run.Click(form, "Load_Click");
+            Run.Control<TextBox>(form, "textBox1").Text = "X";
+            Run.Control<RadioButton>(form, "IP1").Checked = true;
+            Run.Control<RadioButton>(form, "UserD1").Checked = true;
+            Choose(Run.Control<ComboBox>(form, "PType1"), "Mark");
+            // The link's central model is gone, so neither route can open it.
+            File.Delete(Path.Combine(Run.Dir, "plink.xml"));
+            Run.Answer("Yes");
+            Assert.Contains("TaskDialog [Warning]", Run.Logged(() => Run.Click(form, "Copy_Click")));
+        }
+
+        [Fact]
+        public void TypeParameters_PassOverElementWithoutType()
+        {
+            var app = Run.Open("params.xml");
+            Run.Command(new CopyP(), app);
+            var form = Run.Window<CopyP>();
+            Run.Click(form, "button5_Click");
+            Run.Control<TextBox>(Run.Window<IdSelectionForm>(), "textBox1").Text = "701;703";
+            Run.Click(Run.Window<IdSelectionForm>(), "OK_Click");
+            Run.Click(form, "Load_Click");
+            Run.Control<RadioButton>(form, "TP").Checked = true;
+            Run.Control<RadioButton>(form, "UserD").Checked = true;
+            Choose(Run.Control<ComboBox>(form, "PType"), "Type Mark");
         }
 
         [Fact]

@@ -70,7 +70,13 @@ namespace ObbeBex.Tests
             Assert.Equal(new[] { "A9", "A9", "A10" }, Column(view, 1));
             Heading(view, 2);
             Run.Click(view, "descendingToolStripMenuItem_Click");
-            Assert.Equal(new[] { "6096 mm", "1524 mm", "3048 mm" }, Column(view, 2));
+            Assert.Equal(new[] { "6096.5 mm", "1524 mm", "3048 mm" }, Column(view, 2));
+            // Mark taken off and sorted again comes after Length.
+            Heading(view, 1);
+            Run.Click(view, "ascendingToolStripMenuItem_Click");
+            Heading(view, 1);
+            Run.Click(view, "ascendingToolStripMenuItem_Click");
+            Assert.Equal(new[] { "6096.5 mm", "3048 mm", "1524 mm" }, Column(view, 2));
             Heading(view, 2);
             Run.Click(view, "calculateSumToolStripMenuItem_Click");
             // Grouped by the sorted columns, Mark and Length: each row is its own group.
@@ -80,9 +86,14 @@ namespace ObbeBex.Tests
             Run.Control<CheckBox>(view, "checkBox1").Checked = false;
             Heading(view, 2);
             Run.Click(view, "descendingToolStripMenuItem_Click");
-            Run.Control<CheckBox>(view, "checkBox1").Checked = true;
+            // On a machine whose decimal mark is a comma the shown lengths are still read right,
+            // and the sum is shown in that machine's way.
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { Run.Control<CheckBox>(view, "checkBox1").Checked = true; }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
             Assert.Equal(new[] { "A9", "A10" }, Column(view, 1));
-            Assert.Equal(new[] { "7620", "3048" }, Column(view, 2));
+            Assert.Equal(new[] { "7620,5", "3048" }, Column(view, 2));
             Assert.Equal(new[] { "2", "1" }, Column(view, 3));
 
             Run.Answer("OK");
@@ -92,11 +103,26 @@ namespace ObbeBex.Tests
             {
                 var ws = package.Workbook.Worksheets[1];
                 Assert.Equal(new[] { "Mark", "Length", "Counter" }, new[] { ws.Cells[1, 1].Text, ws.Cells[1, 2].Text, ws.Cells[1, 3].Text });
-                Assert.Equal(new[] { "A9", "7620", "2" }, new[] { ws.Cells[2, 1].Text, ws.Cells[2, 2].Text, ws.Cells[2, 3].Text });
+                Assert.Equal(new[] { "A9", "7620,5", "2" }, new[] { ws.Cells[2, 1].Text, ws.Cells[2, 2].Text, ws.Cells[2, 3].Text });
             }
             Run.Control<DataGridView>(view, "dataGridView1").Rows[0].Cells[1].Selected = true;
             Run.Click(view, "button1_Click");
             Assert.Equal(new[] { 702, 703 }, app.ActiveUIDocument.Selection.GetElementIds().Select(x => x.IntegerValue).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void TypeParameters_PassOverElementWithoutType()
+        {
+            var app = Run.Open("sched.xml");
+            Run.Command(new BOQForm(), app);
+            var form = Run.Window<BOQForm>();
+            Run.Click(form, "button9_Click");
+            var byId = Run.Window<IdSelectionForm>();
+            Run.Control<TextBox>(byId, "textBox1").Text = "701;704";
+            Run.Click(byId, "OK_Click");
+            Run.Click(form, "Loader_Click");
+            AddColumn(form, "UserD", "Type Mark", "TP");
+            Assert.Equal("PT", ((Parameter)BOQForm.ElementTable.Rows.Find("701@Schedules")[1]).AsString());
         }
     }
 }

@@ -17,7 +17,7 @@ namespace ObbeBex.Tests
         [Fact]
         public void ChangeAshrae_WritesTextParameterIntoAshraeTable()
         {
-            var app = Run.Open("ducts.xml", "401,402,403,404");
+            var app = Run.Open("ducts.xml", "401,402,403,404,405");
             Run.Command(new ASH(), app);
             var form = Run.Window<ASH>();
             Run.Control<ComboBox>(form, "PT").SelectedItem = "Ashrae Code";
@@ -26,6 +26,8 @@ namespace ObbeBex.Tests
             Assert.Equal("CD3-9", Table(doc, 401));
             Assert.Equal("SD5-1", Table(doc, 402));
             Assert.Equal("old", Table(doc, 403));
+            // 405 had no entry of the table's schema yet.
+            Assert.Equal("SD5-1", Table(doc, 405));
         }
 
         [Fact]

@@ -30,6 +30,8 @@ namespace ObbeBex.Tests
                 Assert.Equal(new[] { "A10", "3048 mm", "PT" }, new[] { ws.Cells[2, 1].Text, ws.Cells[2, 2].Text, ws.Cells[2, 3].Text });
                 Assert.Equal("A9", ws.Cells[4, 1].Text);
                 ws.Cells[3, 1].Value = "B2";
+                // The type's Type Mark, edited in the first of its three rows only.
+                ws.Cells[2, 3].Value = "PX";
                 ws.Cells[3, 2].Value = "1 mm";
                 package.Save();
             }
@@ -38,6 +40,7 @@ namespace ObbeBex.Tests
             Assert.Equal("B2", Mark(app, 702));
             Assert.Equal("A10", Mark(app, 701));
             Assert.Equal(1524, Run.Length(app.ActiveUIDocument.Document, 702), 6);
+            Assert.Equal("PX", app.ActiveUIDocument.Document.GetElement(new ElementId(720)).LookupParameter("Type Mark").AsString());
         }
 
         [Fact]
@@ -76,16 +79,19 @@ namespace ObbeBex.Tests
         {
             var app = Run.Open("sched.xml");
             // The window runs its own message loop, so the clicks come from a timer on it.
+            string length = null;
             void Click(RtoE f, string handler) => f.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
             var steps = new Action<RtoE>[]
             {
                 f => Click(f, "Tbl_Click"),
                 f => Click(f, "GetD_Click"),
+                // The table again after the data: Data To Excel still writes every element.
+                f => Click(f, "Tbl_Click"),
                 f => Click(f, "TEX_Click"),
                 f =>
                 {
                     var file = new FileInfo(Path.Combine(Documents, "SCH-Schedules-Pipe Schedule.xlsx"));
-                    using (var package = new ExcelPackage(file)) { package.Workbook.Worksheets[1].Cells[2, 1].Value = "C1"; package.Save(); }
+                    using (var package = new ExcelPackage(file)) { length = package.Workbook.Worksheets[1].Cells[2, 2].Text; package.Workbook.Worksheets[1].Cells[2, 1].Value = "C1"; package.Workbook.Worksheets[1].Cells[2, 3].Value = "PY"; package.Save(); }
                     Click(f, "TR_Click");
                 },
                 f => Click(f, "button2_Click"),
@@ -97,6 +103,9 @@ namespace ObbeBex.Tests
             Assert.Equal(Result.Succeeded, Run.Command(new RtoE(), app));
             timer.Stop();
             Assert.Equal("C1", Mark(app, 701));
+            // Every column was read, though the untyped 704 has neither parameter.
+            Assert.Equal("3048 mm", length);
+            Assert.Equal("PY", app.ActiveUIDocument.Document.GetElement(new ElementId(720)).LookupParameter("Type Mark").AsString());
             Assert.True(File.Exists(Path.Combine(Documents, "TBL-Schedules-Pipe Schedule.xlsx")));
         }
 

@@ -72,6 +72,17 @@ namespace ObbeBex.Tests
         }
 
         [Fact]
+        public void Load_PassesOverElementWithoutBox()
+        {
+            var app = Run.Open("cr.xml");
+            Run.Command(new ViewSelect(), app);
+            var viewer = Run.Window<ViewSelect>();
+            ById(viewer, "button9_Click", "Coordination", "120;150");
+            Run.Click(viewer, "button7_Click");
+            Assert.True(ViewSelect.PMax.IsAlmostEqualTo(new XYZ(4, 4, 10)));
+        }
+
+        [Fact]
         public void FilterSelected_KeepsOnlyCheckedCategoriesOfCurrentSelection()
         {
             var app = Run.Open("cr.xml");
