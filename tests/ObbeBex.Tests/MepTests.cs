@@ -131,8 +131,8 @@ namespace ObbeBex.Tests
             Assert.Equal(0.08202, ((Pipe)doc.GetElement(new ElementId(203))).Diameter, 5);
             Assert.Equal(0.08202, ((Pipe)doc.GetElement(new ElementId(205))).Diameter, 5);
             Assert.Equal(0.10499 / 2, Run.Conn(doc, 211, 0).Radius, 5);
-            // A tee straight on the tee is not walked back into the riser's section, and the open
-            // branch serves no sprinkler: two sprinklers in the extra hazard table are 32 mm.
+            // A tee straight on the tee is not walked back into the riser's section: two
+            // sprinklers in the extra hazard table are 32 mm.
             app = Run.Open("fire.xml", "301 @ 0 20 9", "CommandLink4");
             Assert.Equal(Result.Succeeded, Run.Command(new FF(), app));
             Assert.Equal(0.10499, ((Pipe)app.ActiveUIDocument.Document.GetElement(new ElementId(301))).Diameter, 5);
