@@ -250,8 +250,9 @@ namespace ObbeBex.VALRALIN.Extr_F
                 if(BuiltIn.Checked == true || UserD.Checked == true || Shared.Checked == true)
                 {
                     // Instance mode reads each element's own parameters; type mode reads the
-                    // parameters of its type element, and an element without one adds none. Built-in means a definition whose
-                    // BuiltInParameter is not INVALID; user-defined is every other parameter.
+                    // parameters of its type element, and an element without one adds none.
+                    // Built-in means a definition whose BuiltInParameter is not INVALID;
+                    // user-defined is every other parameter.
                     var par = IDS.Select(x => IP.Checked == true? x.Parameters.Cast<Parameter>() : 
                     x.Document.GetElement(x.GetTypeId())?.Parameters.Cast<Parameter>() ?? Enumerable.Empty<Parameter>()).SelectMany(x => x).Where(x=>x.StorageType != StorageType.None && 
                     (Shared.Checked == true? x.IsShared : 
