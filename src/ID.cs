@@ -17,7 +17,7 @@ namespace ObbeBex
         /// </summary>
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
-            Result SAy = new Result();
+            Result result = new Result();
             try
             {
                 TaskDialog about = new TaskDialog("Created By");
@@ -46,13 +46,13 @@ namespace ObbeBex
                 }
                 // Both paths report Succeeded, so a failure here never shows Revit's error
                 // message.
-                SAy = Result.Succeeded;
+                result = Result.Succeeded;
             }
             catch (Exception)
             {
-                SAy = Result.Succeeded;
+                result = Result.Succeeded;
             }
-            return SAy;
+            return result;
         }
     }
 }

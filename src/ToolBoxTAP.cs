@@ -49,16 +49,16 @@ namespace ObbeBex
         {
             // The open-forms collection is copied to a list first because closing a form removes
             // it from OpenForms, which would break a live enumeration.
-            foreach (System.Windows.Forms.Form Ff in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+            foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
             {
                 // Check if the form belongs to the specified class or library
-                if (Assembly.GetExecutingAssembly().FullName == Ff.GetType().Assembly.FullName)
+                if (Assembly.GetExecutingAssembly().FullName == form.GetType().Assembly.FullName)
                 {
                     // A failure to close one form is ignored so the remaining forms still get
                     // closed.
                     try
                     {
-                        Ff.Close();
+                        form.Close();
                     }
                     catch (Exception)
                     {
@@ -117,198 +117,198 @@ namespace ObbeBex
             string urii7 = uritu + "?t=" + 1039.ToString();
             // Panel names must be unique within the tab; a second CreateRibbonPanel with the same
             // name throws.
-            RibbonPanel CR4;
-            CR4 = application.CreateRibbonPanel(groupname, "MEP");
+            RibbonPanel mepPanel;
+            mepPanel = application.CreateRibbonPanel(groupname, "MEP");
             // Main Connect to Button
-            PushButtonData B6 = new PushButtonData("Connect To", "Connect\nTo", addinAssembly, typeof(ConnectTo).FullName)
+            PushButtonData connectTo = new PushButtonData("Connect To", "Connect\nTo", addinAssembly, typeof(ConnectTo).FullName)
             {
                 ToolTip = "Select Two MEP Elements to Move and Connect second element to the first Element. Then press Esc when finished",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/MEP/ConnectTo_F/icon.png")),
             };
-            B6.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, uric));
-            CR4.AddItem(B6);
-            CR4.AddSeparator();
+            connectTo.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, uric));
+            mepPanel.AddItem(connectTo);
+            mepPanel.AddSeparator();
             // Second Disconnect from Button
-            PushButtonData B4 = new PushButtonData("Disconnect From", "Disconnect\nFrom", addinAssembly, typeof(DisconnectFrom).FullName)
+            PushButtonData disconnectFrom = new PushButtonData("Disconnect From", "Disconnect\nFrom", addinAssembly, typeof(DisconnectFrom).FullName)
             {
                 ToolTip = "Select Two MEP Elements to Disconnect from second element. Then press Esc when finished",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/MEP/DisconnectFrom_F/icon.png"))
             };
-            B4.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urid));
-            CR4.AddItem(B4);
-            CR4.AddSeparator();
+            disconnectFrom.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urid));
+            mepPanel.AddItem(disconnectFrom);
+            mepPanel.AddSeparator();
             // Connect By pipes
-            PushButtonData B7 = new PushButtonData("Connect By", "Connect\nBy", addinAssembly, typeof(ObbeBex.MEP.ConnectBy_F.ConnectPipes).FullName)
+            PushButtonData connectBy = new PushButtonData("Connect By", "Connect\nBy", addinAssembly, typeof(ObbeBex.MEP.ConnectBy_F.ConnectPipes).FullName)
             {
                 ToolTip = "Select Three Elements to Align the second element in front the first Element and they will be connected via the third Element (Pipe or Duct or Tray or Conduit). Then press Esc when finished",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/MEP/ConnectBy_F/icon.png")),
             };
-            B7.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urib));
-            CR4.AddItem(B7);
-            CR4.AddSeparator();
+            connectBy.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urib));
+            mepPanel.AddItem(connectBy);
+            mepPanel.AddSeparator();
             ///M.E.P
-            PushButtonData B3 = new PushButtonData("Match Curve Level", "Match\nCurve", addinAssembly, typeof(MatchCurve).FullName)
+            PushButtonData matchCurve = new PushButtonData("Match Curve Level", "Match\nCurve", addinAssembly, typeof(MatchCurve).FullName)
             {
                 ToolTip = "Select Source Curve then the Curves to be matched. Then press Esc when finished",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/MEP/MatchCurve_F/icon.png"))
             };
-            B3.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, uria));
-            CR4.AddItem(B3);
+            matchCurve.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, uria));
+            mepPanel.AddItem(matchCurve);
             ///Piping
-            RibbonPanel CR19 = application.CreateRibbonPanel(groupname, "Piping");
-            PushButtonData Cp1 = new PushButtonData("Connect Pipes", "Connect\nPipes", addinAssembly, typeof(ObbeBex.MEP.ConnectPipes_F.ConnectPipes).FullName)
+            RibbonPanel pipingPanel = application.CreateRibbonPanel(groupname, "Piping");
+            PushButtonData connectPipes = new PushButtonData("Connect Pipes", "Connect\nPipes", addinAssembly, typeof(ObbeBex.MEP.ConnectPipes_F.ConnectPipes).FullName)
             {
                 ToolTip = "Select Two Pipes then press Esc to Create a vertical pipe connecting two Horizontal pipes in different levels. Then press Esc when finished",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/MEP/ConnectPipes_F/icon.png"))
             };
             // This button links to the video start, without a time offset.
-            Cp1.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, uritu));
-            CR19.AddItem(Cp1);
-            CR19.AddSeparator();
+            connectPipes.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, uritu));
+            pipingPanel.AddItem(connectPipes);
+            pipingPanel.AddSeparator();
             // No contextual help is set for this button, so F1 on it gives the default help.
-            PushButtonData Cp2 = new PushButtonData("Fire Sizing", "Fire\nSizing", addinAssembly, typeof(FF).FullName)
+            PushButtonData fireSizing = new PushButtonData("Fire Sizing", "Fire\nSizing", addinAssembly, typeof(FF).FullName)
             {
                 ToolTip = "Size Fire Network",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/MEP/FF_F/icon.png"))
             };
-            CR19.AddItem(Cp2);
-            CR19.AddSeparator();
-            PushButtonData Cp_ = new PushButtonData("Splitter", "Splitter", addinAssembly, typeof(SplitByFormmini).FullName)
+            pipingPanel.AddItem(fireSizing);
+            pipingPanel.AddSeparator();
+            PushButtonData splitter = new PushButtonData("Splitter", "Splitter", addinAssembly, typeof(SplitByFormmini).FullName)
             {
                 ToolTip = "Select Pipe to Split it Equally for Specific Length or Move Splits with Pipe selection",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/MEP/Split_F/icon.png"))
             };
-            Cp_.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urie));
-            CR19.AddItem(Cp_);
+            splitter.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urie));
+            pipingPanel.AddItem(splitter);
             ///Ducting
-            RibbonPanel CR3 = application.CreateRibbonPanel(groupname, "Ducting");
-            PushButtonData c3 = new PushButtonData("Change Ashrae", "Change\nAshrae", addinAssembly, typeof(ASH).FullName)
+            RibbonPanel ductingPanel = application.CreateRibbonPanel(groupname, "Ducting");
+            PushButtonData changeAshrae = new PushButtonData("Change Ashrae", "Change\nAshrae", addinAssembly, typeof(ASH).FullName)
             {
                 ToolTip = "Select new value for Ashrae Coeffecient by reading value from text parameter",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/MEP/ASH_F/icon.png"))
             };
-            c3.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urif));
-            CR3.AddItem(c3);
+            changeAshrae.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urif));
+            ductingPanel.AddItem(changeAshrae);
             ///Electrical
-            RibbonPanel EL2 = application.CreateRibbonPanel(groupname, "Electrical");
-            PushButtonData EL0 = new PushButtonData("Flip Families", "Flipper", addinAssembly, typeof(Fliper).FullName)
+            RibbonPanel electricalPanel = application.CreateRibbonPanel(groupname, "Electrical");
+            PushButtonData flipper = new PushButtonData("Flip Families", "Flipper", addinAssembly, typeof(Fliper).FullName)
             {
                 ToolTip = "Select Families to Flip or UnFlip",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/MEP/Fliper_F/icon.png"))
             };
-            EL0.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urig));
-            EL2.AddItem(EL0);
+            flipper.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urig));
+            electricalPanel.AddItem(flipper);
             ///Structure
-            RibbonPanel M5 = application.CreateRibbonPanel(groupname, "Structure");
-            PushButtonData B3_3_5T = new PushButtonData("Join Intersects", "Join\nIntersects", addinAssembly, typeof(JoinIntersect).FullName)
+            RibbonPanel structurePanel = application.CreateRibbonPanel(groupname, "Structure");
+            PushButtonData joinIntersects = new PushButtonData("Join Intersects", "Join\nIntersects", addinAssembly, typeof(JoinIntersect).FullName)
             {
                 ToolTip = "Select All Structural / Architectural elements to be joined",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/STR/JoinIntersect_F/icon.png"))
             };
-            B3_3_5T.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urih));
-            M5.AddItem(B3_3_5T);
+            joinIntersects.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urih));
+            structurePanel.AddItem(joinIntersects);
             ///Coordination
-            RibbonPanel M4 = application.CreateRibbonPanel(groupname, "Coordination");
-            PushButtonData B3_3_5E = new PushButtonData("Measure", "Measure", addinAssembly, typeof(TPL).FullName)
+            RibbonPanel coordinationPanel = application.CreateRibbonPanel(groupname, "Coordination");
+            PushButtonData measure = new PushButtonData("Measure", "Measure", addinAssembly, typeof(TPL).FullName)
             {
                 ToolTip = "Select References to get Measurment. more selectiones will be summed and showed below Then press Esc when finished",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/CR/TPL_F/icon.png"))
             };
-            B3_3_5E.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii));
-            M4.AddItem(B3_3_5E);
-            M4.AddSeparator();
+            measure.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii));
+            coordinationPanel.AddItem(measure);
+            coordinationPanel.AddSeparator();
             // Link ELEMENT ID
-            PushButtonData B3_3_5S = new PushButtonData("Element ID", "Element\nID", addinAssembly, typeof(LinkEID).FullName)
+            PushButtonData elementId = new PushButtonData("Element ID", "Element\nID", addinAssembly, typeof(LinkEID).FullName)
             {
                 ToolTip = "Select Linked Element to get it's ID and it will be copied to clipboard",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/CR/LinkEID_F/icon.png"))
             };
-            B3_3_5S.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urij));
-            M4.AddItem(B3_3_5S);
-            M4.AddSeparator();
-            PushButtonData B22 = new PushButtonData("Rotate SB", "Rotate\nSB", addinAssembly, typeof(RotateSB).FullName)
+            elementId.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urij));
+            coordinationPanel.AddItem(elementId);
+            coordinationPanel.AddSeparator();
+            PushButtonData rotateSectionBox = new PushButtonData("Rotate SB", "Rotate\nSB", addinAssembly, typeof(RotateSB).FullName)
             {
                 ToolTip = "Select the face of required direction. The axis of rotation is around the center of SectionBox.",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/CR/RotateSB_F/icon.png"))
             };
-            B22.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urik));
-            M4.AddItem(B22);
-            M4.AddSeparator();
-            PushButtonData B22s = new PushButtonData("Orient View", "Orient\nView", addinAssembly, typeof(OrientV).FullName)
+            rotateSectionBox.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urik));
+            coordinationPanel.AddItem(rotateSectionBox);
+            coordinationPanel.AddSeparator();
+            PushButtonData orientView = new PushButtonData("Orient View", "Orient\nView", addinAssembly, typeof(OrientV).FullName)
             {
                 ToolTip = "Select the face of required direction of orientation.",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/CR/OrientV_F/icon.png"))
             };
-            B22s.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii1));
-            M4.AddItem(B22s);
-            M4.AddSeparator();
-            PushButtonData B222 = new PushButtonData("View Elements", "Viewer", addinAssembly, typeof(ViewSelect).FullName)
+            orientView.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii1));
+            coordinationPanel.AddItem(orientView);
+            coordinationPanel.AddSeparator();
+            PushButtonData viewer = new PushButtonData("View Elements", "Viewer", addinAssembly, typeof(ViewSelect).FullName)
             {
                 ToolTip = "Select Elements with Id or Pick them or select with filter or filter selected to zoom them or view in 3D or select them",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/VALRALIN/ElSelection_F/icon.png"))
             };
-            B222.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii5));
-            M4.AddItem(B222);
+            viewer.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii5));
+            coordinationPanel.AddItem(viewer);
             //Parameters
-            RibbonPanel M1P = application.CreateRibbonPanel(groupname, "Parameters");
-            PushButtonData C4 = new PushButtonData("Count", "Count", addinAssembly, typeof(Num).FullName)
+            RibbonPanel parametersPanel = application.CreateRibbonPanel(groupname, "Parameters");
+            PushButtonData count = new PushButtonData("Count", "Count", addinAssembly, typeof(Num).FullName)
             {
                 ToolTip = "Numerate Elements in a text Parameter",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/VALRALIN/Num_F/icon.png"))
             };
-            C4.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii2));
-            M1P.AddItem(C4);
-            M1P.AddSeparator();
-            PushButtonData B5 = new PushButtonData("Transfer Parameters", "Transfer\nParameters", addinAssembly, typeof(Trans).FullName)
+            count.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii2));
+            parametersPanel.AddItem(count);
+            parametersPanel.AddSeparator();
+            PushButtonData transferParameters = new PushButtonData("Transfer Parameters", "Transfer\nParameters", addinAssembly, typeof(Trans).FullName)
             {
                 ToolTip = "Transfer Shared Parameters Between Linked Documents",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/VALRALIN/Trans_F/icon.png"))
             };
-            B5.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii4));
-            M1P.AddItem(B5);
-            M1P.AddSeparator();
-            PushButtonData B2 = new PushButtonData("Copy Values", "Copy\nValues", addinAssembly, typeof(CopyP).FullName)
+            transferParameters.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii4));
+            parametersPanel.AddItem(transferParameters);
+            parametersPanel.AddSeparator();
+            PushButtonData copyValues = new PushButtonData("Copy Values", "Copy\nValues", addinAssembly, typeof(CopyP).FullName)
             {
                 ToolTip = "Select Elements with Id or Pick them or select with filter or filter selected to Copy Parameter Values of Selected Elements for all Links and Document to another parameter",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/VALRALIN/CopyP_F/icon.png"))
             };
-            B2.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii6));
-            M1P.AddItem(B2);
-            M1P.AddSeparator();
+            copyValues.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii6));
+            parametersPanel.AddItem(copyValues);
+            parametersPanel.AddSeparator();
             // These two buttons share one folder and tell their icons apart by name (icon2 and
             // icon1); neither sets contextual help.
-            PushButtonData B0e = new PushButtonData("to Revit", "to\nRevit", addinAssembly, typeof(RtoExR).FullName)
+            PushButtonData toRevit = new PushButtonData("to Revit", "to\nRevit", addinAssembly, typeof(RtoExR).FullName)
             {
                 ToolTip = "Export Revit Schedule to Excel, Edit it then Import Changes back to Revit until another schedule is exported",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/VALRALIN/RtoE_F/icon2.png"))
             };
             
             
-            M1P.AddItem(B0e);
-            M1P.AddSeparator();
-            PushButtonData B0 = new PushButtonData("To Excel", "To\nExcel", addinAssembly, typeof(RtoEx).FullName)
+            parametersPanel.AddItem(toRevit);
+            parametersPanel.AddSeparator();
+            PushButtonData toExcel = new PushButtonData("To Excel", "To\nExcel", addinAssembly, typeof(RtoEx).FullName)
             {ToolTip = "Export Revit Schedule to Excel", 
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/VALRALIN/RtoE_F/icon1.png"))
             };
            
-            M1P.AddItem(B0);
-            M1P.AddSeparator();
+            parametersPanel.AddItem(toExcel);
+            parametersPanel.AddSeparator();
             //Data Eraction
-            PushButtonData B1 = new PushButtonData("Extract Data", "Extract\nData", addinAssembly, typeof(BOQForm).FullName)
+            PushButtonData extractData = new PushButtonData("Extract Data", "Extract\nData", addinAssembly, typeof(BOQForm).FullName)
             {
                 ToolTip = "Select Elements with Id or Pick them or select with filter or filter selected  to Extract Data and view them with sorting for selected elements and export to Excel",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/VALRALIN/Extr_F/icon.png"))
             };
-            B1.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii7));
-            M1P.AddItem(B1);
+            extractData.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urii7));
+            parametersPanel.AddItem(extractData);
             //Info
-            RibbonPanel M6 = application.CreateRibbonPanel(groupname, "Info");
-            PushButtonData B3_3Q = new PushButtonData("Created By", "Created\nBy", addinAssembly, typeof(ID).FullName)
+            RibbonPanel infoPanel = application.CreateRibbonPanel(groupname, "Info");
+            PushButtonData createdBy = new PushButtonData("Created By", "Created\nBy", addinAssembly, typeof(ID).FullName)
             {
                 ToolTip = "Created By",
                 LargeImage = new BitmapImage(new Uri(@"pack://application:,,,/ObbeBex;component/favicon.png"))
             };
-            M6.AddItem(B3_3Q);
+            infoPanel.AddItem(createdBy);
 
         }
     }
