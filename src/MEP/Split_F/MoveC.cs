@@ -23,7 +23,7 @@ namespace ObbeBex.MEP.Split_F
         public static bool Modify { get; set; }
         public static string PipeTypeFilter { get; set; }
         public static string MaxPipeLength { get; set; }
-        public static string TBSMAX { get; set; }
+        public static string MaxSpoolLength { get; set; }
         public UIApplication app { get; set; }
         public UIDocument uidoc { get; set; }
         /// <summary>
@@ -74,27 +74,27 @@ namespace ObbeBex.MEP.Split_F
                     }
                     else
                     {
-                        List<Element> nm = AllEl(new List<Element> { el });
+                        List<Element> run = AllEl(new List<Element> { el });
                         ElementId typeId = el.GetTypeId();
                         string pt1 = (doc.GetElement(typeId) as ElementType).Name;
                         // The text boxes take digits only, so these are whole millimetres. Text
                         // that does not parse throws to the outer catch.
                         double pipemax = double.Parse(MaxPipeLength);
-                        double spoolmax = double.Parse(TBSMAX);
+                        double spoolmax = double.Parse(MaxSpoolLength);
                         if (PipeTypeFilter == "All Pipe Types" || PipeTypeFilter == pt1)
                         {
                             // An error from the edits is shown and everything changed before it
                             // is rolled back.
                             try
                             {
-                                MoveUNM(doc, nm, pipemax, spoolmax);
+                                MoveUNM(doc, run, pipemax, spoolmax);
                                 if (Modify)
                                 {
-                                    DelUNM(doc, nm, spoolmax);
-                                    // The run is walked again because DelUNM removed unions, so nm
+                                    DelUNM(doc, run, spoolmax);
+                                    // The run is walked again because DelUNM removed unions, so run
                                     // still holds deleted elements.
-                                    List<Element> nm2 = AllEl(new List<Element> { el });
-                                    Element last = nm2.Where(ex => (ex.Category.Name == "Pipes")).Last();
+                                    List<Element> newRun = AllEl(new List<Element> { el });
+                                    Element last = newRun.Where(ex => (ex.Category.Name == "Pipes")).Last();
                                     CutCurves(doc, last, pipemax, spoolmax);
                                 }
                             }

@@ -28,9 +28,9 @@ namespace ObbeBex.MEP.Split_F
                 // p1 is the start-to-end vector, so scaling it by pipe/MCL puts the break pipe mm
                 // from the start. For a 7500 mm run with pipe 3000, that is 0.4 of the vector.
                 var trans = Transform.CreateTranslation(p1 * (pipe / MCL));
-                var Po = trans.OfPoint(p0);
+                var np = trans.OfPoint(p0);
 
-                var U1Id = PlumbingUtils.BreakCurve(doc, el.Id, Po);
+                var U1Id = PlumbingUtils.BreakCurve(doc, el.Id, np);
                 Element U1 = doc.GetElement(U1Id);
                 int id = 0;
 
@@ -106,7 +106,7 @@ namespace ObbeBex.MEP.Split_F
 
 
         // -----------------------
-        public static XYZ Vic(Element el)
+        public static XYZ GetSplitDirection(Element el)
         {
             // Returns a unit vector along the pipe, pointing toward the end that meets a union. If
             // both ends meet one, the last connector checked decides.
@@ -151,7 +151,7 @@ namespace ObbeBex.MEP.Split_F
         }
         // -----------------------
 
-        public static List<Element> NexE(Element el)
+        public static List<Element> GetNeighbourElements(Element el)
         {
             // Collects neighbours that are unions or pipes; other fittings are not followed.
             var nex = new List<Element>();
@@ -182,7 +182,7 @@ namespace ObbeBex.MEP.Split_F
             // on a pipe with one neighbour, or on a union with one neighbour, which is then
             // dropped so the list ends on a pipe, or when no new neighbour is found.
             int count = els.Count;
-            foreach (Element el in NexE(els.Last()))
+            foreach (Element el in GetNeighbourElements(els.Last()))
             {
                 if (!els.Select(e => e.Id).ToList().Contains(el.Id))
                 {
@@ -193,11 +193,11 @@ namespace ObbeBex.MEP.Split_F
             {
                 return els;
             }
-            if (els.Last().Category.Name == "Pipes" && NexE(els.Last()).Count == 1 && els.Last().Id != els.First().Id)
+            if (els.Last().Category.Name == "Pipes" && GetNeighbourElements(els.Last()).Count == 1 && els.Last().Id != els.First().Id)
             {
                 return els;
             }
-            if (els.Last().Category.Name != "Pipes" && NexE(els.Last()).Count == 1 && els.Last().Id != els.First().Id)
+            if (els.Last().Category.Name != "Pipes" && GetNeighbourElements(els.Last()).Count == 1 && els.Last().Id != els.First().Id)
             {
                 els.Remove(els.Last());
                 return els;
@@ -211,7 +211,7 @@ namespace ObbeBex.MEP.Split_F
             List<Element> pl = els.Where(e => e.Category.Name == "Pipes").ToList();
             List<Element> fi = els.Where(e => e.Category.Name != "Pipes").ToList();
             // pl and fi keep the walk order, so fi[i] is taken as the union after pipe i.
-            XYZ Mo = Vic(pl[0]);
+            XYZ v = GetSplitDirection(pl[0]);
 
             foreach (Element el in pl)
             {
@@ -220,25 +220,25 @@ namespace ObbeBex.MEP.Split_F
                 double CL = el.LookupParameter("Length").AsDouble();
                 double MCL = Math.Round(CL * 304.8, 1);
                 // This is the move that makes the piece spool long. A 3000 mm piece with spool
-                // 1000 gives (1000 - 3000) / 304.8 ≈ -6.56 ft along Mo.
-                double pl5 = spool / 304.8 - CL;
-                XYZ pl6 = Mo * pl5;
+                // 1000 gives (1000 - 3000) / 304.8 ≈ -6.56 ft along v.
+                double offset = spool / 304.8 - CL;
+                XYZ voff = v * offset;
 
 
                 int i = pl.IndexOf(el);
                 if (i < pl.Count - 1)
                 {
-                    ElementTransformUtils.MoveElement(doc, fi[i].Id, pl6);
+                    ElementTransformUtils.MoveElement(doc, fi[i].Id, voff);
                 }
                 else
                 {
                     // For the last pipe, every element except the first and last of els moves back
                     // the opposite way.
-                    List<Element> plp = new List<Element>();
-                    plp.AddRange(els);
-                    plp.Remove(plp.Last());
-                    plp.Remove(plp.First());
-                    ElementTransformUtils.MoveElements(doc, plp.Select(u => u.Id).ToList(), pl6.Negate());
+                    List<Element> lst = new List<Element>();
+                    lst.AddRange(els);
+                    lst.Remove(lst.Last());
+                    lst.Remove(lst.First());
+                    ElementTransformUtils.MoveElements(doc, lst.Select(u => u.Id).ToList(), voff.Negate());
                 }
 
             }
@@ -247,13 +247,13 @@ namespace ObbeBex.MEP.Split_F
                 double CL = el.LookupParameter("Length").AsDouble();
                 double MCL = Math.Round(CL * 304.8, 1);
                 // The second pass trims pieces still longer than pipe back to pipe length.
-                double pl5 = pipe / 304.8 - CL;
-                XYZ pl6 = Mo * pl5;
+                double offset = pipe / 304.8 - CL;
+                XYZ voff = v * offset;
 
                 int i = pl.IndexOf(el);
                 if (i < pl.Count - 1 && MCL > pipe)
                 {
-                    ElementTransformUtils.MoveElement(doc, fi[i].Id, pl6);
+                    ElementTransformUtils.MoveElement(doc, fi[i].Id, voff);
                 }
             }
 
@@ -269,7 +269,7 @@ namespace ObbeBex.MEP.Split_F
             // spool with a fraction never matches.
             foreach (Element fb in fi)
             {
-                if (NexE(fb).Any(p => Math.Round(p.LookupParameter("Length").AsDouble() * 304.8) == spool))
+                if (GetNeighbourElements(fb).Any(p => Math.Round(p.LookupParameter("Length").AsDouble() * 304.8) == spool))
                 {
                     fi2.Add(fb.Id.IntegerValue);
                 }

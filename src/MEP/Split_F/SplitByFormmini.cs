@@ -106,7 +106,7 @@ namespace ObbeBex.MEP.Split_F
             // Raise.
             MoveC.PipeTypeFilter = PT.SelectedItem as string;
             MoveC.MaxPipeLength = TBPMAX.Text;
-            MoveC.TBSMAX = TBSMAX.Text;
+            MoveC.MaxSpoolLength = TBSMAX.Text;
             MoveC.Modify = Modify.Checked;
             External2.Raise();
             this.TopLevel = true;
@@ -116,9 +116,9 @@ namespace ObbeBex.MEP.Split_F
         private void Split_Click(object sender, EventArgs e)
         {           
             // Same handoff for SplitC: values first, then Raise.
-            SplitC.PT = PT.SelectedItem as string;
-            SplitC.TBPMAX = TBPMAX.Text;
-            SplitC.TBSMAX = TBSMAX.Text;
+            SplitC.PipeTypeFilter = PT.SelectedItem as string;
+            SplitC.MaxPipeLength = TBPMAX.Text;
+            SplitC.MaxSpoolLength = TBSMAX.Text;
             SplitC.Modify = Modify.Checked;
             External1.Raise();
             TopLevel = true;

@@ -19,18 +19,18 @@ namespace ObbeBex.MEP.Split_F
     public class SplitC : IExternalCommand
     {
         /// <summary>
-        /// TBPMAX, TBSMAX and PT are read on every run, so they must be set before Execute is
-        /// called; Double.Parse throws on null or non-numeric text and the whole run then returns
-        /// Failed.
+        /// MaxPipeLength, MaxSpoolLength and PipeTypeFilter are read on every run, so they must be
+        /// set before Execute is called; Double.Parse throws on null or non-numeric text and the
+        /// whole run then returns Failed.
         /// </summary>
         public static bool Modify { get; set; }
-        public static string PT { get; set; }
-        public static string TBPMAX { get; set; }
-        public static string TBSMAX { get; set; }
+        public static string PipeTypeFilter { get; set; }
+        public static string MaxPipeLength { get; set; }
+        public static string MaxSpoolLength { get; set; }
         public UIApplication app { get; set; }
         public UIDocument uidoc { get; set; }
         public static Document doc { get; set; }
-        public Result r { get; set; }
+        public Result CommandResult { get; set; }
         public SplitC() { }
         public SplitC(UIApplication uiapp)
         {
@@ -72,10 +72,10 @@ namespace ObbeBex.MEP.Split_F
                         // smax are in millimetres, e.g. a 20 ft pipe is 6096 mm.
                         double len = 304.8 * (pipe.Location as LocationCurve).Curve.Length;
 
-                        double pmax = Double.Parse(TBPMAX);
-                        double smax = Double.Parse(TBSMAX);
+                        double pmax = Double.Parse(MaxPipeLength);
+                        double smax = Double.Parse(MaxSpoolLength);
 
-                        if (PT == "All Pipe Types" || PT == ptype)
+                        if (PipeTypeFilter == "All Pipe Types" || PipeTypeFilter == ptype)
                         {
                             if (len > pmax)
                             {
@@ -92,14 +92,14 @@ namespace ObbeBex.MEP.Split_F
                         }
                     }
                     t.Commit();
-                    r = Result.Succeeded;
+                    CommandResult = Result.Succeeded;
                 }
             }
             catch (Exception)
             {
-                r = Result.Failed;
+                CommandResult = Result.Failed;
             }
-            return r;
+            return CommandResult;
         }
 
         //Cut Element
@@ -123,7 +123,7 @@ namespace ObbeBex.MEP.Split_F
                 Element nel = doc.GetElement(id);
 
                 //Create Union To Join Spool
-                int mid = 0;
+                int unionId = 0;
 
                 foreach (var c0 in GetConn(el))
                 {
@@ -135,9 +135,9 @@ namespace ObbeBex.MEP.Split_F
                         {
                             try
                             {
-                                // mid stays 0 if no union could be created, and then no further
+                                // unionId stays 0 if no union could be created, and then no further
                                 // splitting or moving happens for this pipe.
-                                mid = doc.Create.NewUnionFitting(c0, c1).Id.IntegerValue;
+                                unionId = doc.Create.NewUnionFitting(c0, c1).Id.IntegerValue;
                             }
                             catch (Exception)
                             {
@@ -147,7 +147,7 @@ namespace ObbeBex.MEP.Split_F
                 }
 
                 //Move Union Into Position
-                if (mid > 0)
+                if (unionId > 0)
                 {
                     double l0 = 304.8 * (el.Location as LocationCurve).Curve.Length;
                     double l1 = 304.8 * (nel.Location as LocationCurve).Curve.Length;
@@ -175,7 +175,7 @@ namespace ObbeBex.MEP.Split_F
         /// Returns a unit vector from the end away from the attached union towards the end nearest
         /// it, taken from the last union found.
         /// </summary>
-        public static XYZ Vic(Element el)
+        public static XYZ GetSplitDirection(Element el)
         {
             XYZ v0 = (el.Location as LocationCurve).Curve.GetEndPoint(0);
             XYZ v1 = (el.Location as LocationCurve).Curve.GetEndPoint(1);
@@ -222,7 +222,7 @@ namespace ObbeBex.MEP.Split_F
             var pipes = els.Where(e => e.Category.Name == "Pipes").ToList();
             var itms = els.Where(e => e.Category.Name != "Pipes").ToList();
 
-            XYZ v = Vic(pipes[0]);
+            XYZ v = GetSplitDirection(pipes[0]);
 
             foreach (Element pip in pipes)
             {
@@ -275,7 +275,7 @@ namespace ObbeBex.MEP.Split_F
         /// <summary>
         /// Collects neighbouring round-connected unions and pipes; other fittings stop the walk.
         /// </summary>
-        public static List<Element> NexE(Element el)
+        public static List<Element> GetNeighbourElements(Element el)
         {
             List<Element> li = new List<Element>();
             foreach (Connector c in GetConn(el))
@@ -305,18 +305,18 @@ namespace ObbeBex.MEP.Split_F
         /// </summary>
         public static List<Element> AllEl(List<Element> els)
         {
-            foreach (var v in NexE(els.Last()))
+            foreach (var v in GetNeighbourElements(els.Last()))
             {
                 if (!els.Select(e => e.Id).ToList().Contains(v.Id))
                 {
                     els.Add(v);
                 }
             }
-            if (els.Last().Category.Name == "Pipes" && NexE(els.Last()).Count == 1 && els.Last().Id != els.First().Id)
+            if (els.Last().Category.Name == "Pipes" && GetNeighbourElements(els.Last()).Count == 1 && els.Last().Id != els.First().Id)
             {
                 return els;
             }
-            else if (els.Last().Category.Name != "Pipes" && NexE(els.Last()).Count == 1 && els.Last().Id != els.First().Id)
+            else if (els.Last().Category.Name != "Pipes" && GetNeighbourElements(els.Last()).Count == 1 && els.Last().Id != els.First().Id)
             {
                 els.Remove(els.Last());
                 return els;
