@@ -25,7 +25,7 @@ namespace ObbeBex.MEP.FF_F
             UIDocument rvt_uidoc = commandData.Application.ActiveUIDocument;
             Autodesk.Revit.DB.Document doc = rvt_uidoc.Document;
             Result res = Result.Succeeded;
-            Reference r1 = rvt_uidoc.Selection.PickObject(ObjectType.Element, new Pi(), "Please Select First Pipe with one side disconnected");
+            Reference r1 = rvt_uidoc.Selection.PickObject(ObjectType.Element, new PipeSelectionFilter(), "Please Select First Pipe with one side disconnected");
             Element el = doc.GetElement(r1.ElementId);
             // The walk starts from the pipe's open end, so the picked pipe must have exactly one
             // unused connector. Otherwise nothing is changed.
@@ -43,7 +43,7 @@ namespace ObbeBex.MEP.FF_F
                     { 60, 80 },
                     { 100, 100 }
                 };
-                Dictionary<int, int> dict1 = new Dictionary<int, int>()
+                Dictionary<int, int> dictOrdinaryClose = new Dictionary<int, int>()
                 {
                     { 2, 25 },
                     { 3, 32 },
@@ -56,7 +56,7 @@ namespace ObbeBex.MEP.FF_F
                     { 275, 150 }
                 };
 
-                Dictionary<int, int> dict2 = new Dictionary<int, int>()
+                Dictionary<int, int> dictOrdinaryWide = new Dictionary<int, int>()
                 {
                     { 2, 25 },
                     { 3, 32 },
@@ -69,7 +69,7 @@ namespace ObbeBex.MEP.FF_F
                     { 275, 150 }
                 };
 
-                Dictionary<int, int> dict3 = new Dictionary<int, int>()
+                Dictionary<int, int> dictExtra = new Dictionary<int, int>()
                 {
                     { 1, 25 },
                     { 2, 32 },
@@ -102,17 +102,17 @@ namespace ObbeBex.MEP.FF_F
 
                 if (result == TaskDialogResult.CommandLink2)
                 {
-                    dict = dict1;
+                    dict = dictOrdinaryClose;
                 }
 
                 if (result == TaskDialogResult.CommandLink3)
                 {
-                    dict = dict2;
+                    dict = dictOrdinaryWide;
                 }
 
                 if (result == TaskDialogResult.CommandLink4)
                 {
-                    dict = dict3;
+                    dict = dictExtra;
                 }
 
                 // Closing the dialog returns Cancel, and then no sizes are applied.
@@ -123,7 +123,7 @@ namespace ObbeBex.MEP.FF_F
                     for (int i = 0; i < pipe_mep.SectionsCount; i++)
                         secL.Add(pipe_mep.GetSectionByIndex(i));
 
-                    var sizes = ((el as Pipe).PipeSegment as Segment).GetSizes().ToList();
+                    var sizes = (el as Pipe).PipeSegment.GetSizes().ToList();
 
                     // The picked pipe's section becomes the root of the tree. If the pipe is in no
                     // section, nothing is sized.
@@ -251,14 +251,14 @@ namespace ObbeBex.MEP.FF_F
             List<Connector> cons = new List<Connector>();
             try
             {
-                cons = ((el as MEPCurve).ConnectorManager.Connectors as ConnectorSet).Cast<Connector>().ToList();
+                cons = (el as MEPCurve).ConnectorManager.Connectors.Cast<Connector>().ToList();
             }
             catch (Exception)
             {
 
                 try
                 {
-                    cons = ((el as FamilyInstance).MEPModel.ConnectorManager.Connectors as ConnectorSet).Cast<Connector>().ToList();
+                    cons = (el as FamilyInstance).MEPModel.ConnectorManager.Connectors.Cast<Connector>().ToList();
                 }
                 catch (Exception)
                 {
@@ -387,14 +387,14 @@ namespace ObbeBex.MEP.FF_F
             List<Connector> cons = new List<Connector>();
             try
             {
-                cons = ((el as MEPCurve).ConnectorManager.Connectors as ConnectorSet).Cast<Connector>().ToList();
+                cons = (el as MEPCurve).ConnectorManager.Connectors.Cast<Connector>().ToList();
             }
             catch (Exception)
             {
 
                 try
                 {
-                    cons = ((el as FamilyInstance).MEPModel.ConnectorManager.Connectors as ConnectorSet).Cast<Connector>().ToList();
+                    cons = (el as FamilyInstance).MEPModel.ConnectorManager.Connectors.Cast<Connector>().ToList();
                 }
                 catch (Exception)
                 {
@@ -428,7 +428,7 @@ namespace ObbeBex.MEP.FF_F
     /// The selection allows only elements in the Pipes category, and it never allows picking a
     /// sub-element reference.
     /// </summary>
-    public class Pi : ISelectionFilter
+    public class PipeSelectionFilter : ISelectionFilter
     {
         public bool AllowElement(Element elem)
         {
