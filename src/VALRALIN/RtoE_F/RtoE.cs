@@ -40,8 +40,8 @@ namespace ObbeBex.VALRALIN.RtoE_F
         public ViewSchedule VS { get; set; }
 
         public Parameter[,] Arrp { get; set; }
-        public string[,] Arri1 { get; set; }
-        public string[,] Arri2 { get; set; }
+        public string[,] ExportData { get; set; }
+        public string[,] SheetData { get; set; }
         public string[] Head { get; set; }
         public int C { get; set; }
         public int R { get; set; }
@@ -115,21 +115,21 @@ namespace ObbeBex.VALRALIN.RtoE_F
                         SW.Cells[i + 1, j + 1].Value = TSD.GetCellText(i, j);
                     }
                 }
-                string DD = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                string folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 // The name depends only on document and schedule, so each export replaces the last
                 // one. Deleting fails while the workbook is open in Excel, and that lands in the
                 // warning below.
-                string PP = DD + "/TBL-" + doc.Title + "-" + VS.Name + ".xlsx";
-                FileInfo PT = new FileInfo(PP);
+                string filePath = folder + "/TBL-" + doc.Title + "-" + VS.Name + ".xlsx";
+                FileInfo excelFile = new FileInfo(filePath);
                 try
                 {
-                    if (PT.Exists)
+                    if (excelFile.Exists)
                     {
-                        PT.Delete();
+                        excelFile.Delete();
                     }
 
-                    pack.SaveAs(PT);
-                    Process.Start(new ProcessStartInfo(PP));
+                    pack.SaveAs(excelFile);
+                    Process.Start(new ProcessStartInfo(filePath));
                 }
                 catch (Exception)
                 {
@@ -164,7 +164,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
                 R = EL.Count;
 
                 Arrp = new Parameter[EL.Count, C];
-                Arri1 = new string[EL.Count, C];
+                ExportData = new string[EL.Count, C];
                 Head = new string[C];
 
                 for (int j = 0; j < C; j++)
@@ -174,7 +174,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
                     int ii = 0;
                     // One parameter id per column, found in the data rows below the heading. It is
                     // null for a column that has none.
-                    ElementId pe = Eid(TSD, j);
+                    ElementId pe = FindColumnParamId(TSD, j);
 
                     foreach (Element el in EL)
                     {
@@ -184,7 +184,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
 
                         Arrp[ii, j] = P1;
 
-                        Arri1[ii, j] = GetVal(P1);
+                        ExportData[ii, j] = GetVal(P1);
                         ii++;
                     }
 
@@ -208,25 +208,25 @@ namespace ObbeBex.VALRALIN.RtoE_F
                 for (int j = 0; j < C; j++)
                 {
                     // Sheet row 1 holds the headings, so element i goes to row i + 2.
-                    SW.Cells[i + 2, j + 1].Value = Arri1[i, j];
+                    SW.Cells[i + 2, j + 1].Value = ExportData[i, j];
                 }
             }
             for (int ii = 0; ii < C; ii++)
             {
                 SW.Cells[1, ii + 1].Value = Head[ii];
             }
-            string DD = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            string PP = DD + "/SCH-" + doc.Title + "-" + VS.Name + ".xlsx";
-            FileInfo PT = new FileInfo(PP);
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            string filePath = folder + "/SCH-" + doc.Title + "-" + VS.Name + ".xlsx";
+            FileInfo excelFile = new FileInfo(filePath);
             try
             {
-                if (PT.Exists)
+                if (excelFile.Exists)
                 {
-                    PT.Delete();
+                    excelFile.Delete();
                 }
 
-                pack.SaveAs(PT);
-                Process.Start(new ProcessStartInfo(PP));
+                pack.SaveAs(excelFile);
+                Process.Start(new ProcessStartInfo(filePath));
             }
             catch (Exception)
             {
@@ -236,20 +236,20 @@ namespace ObbeBex.VALRALIN.RtoE_F
 
         private void TR_Click(object sender, EventArgs e)
         {
-            string DD = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             // Reads back the SCH file that TEX wrote for this document and schedule.
-            string PP = DD + "/SCH-" + doc.Title + "-" + VS.Name + ".xlsx";
-            FileInfo PT = new FileInfo(PP);
-            if (PT.Exists)
+            string filePath = folder + "/SCH-" + doc.Title + "-" + VS.Name + ".xlsx";
+            FileInfo excelFile = new FileInfo(filePath);
+            if (excelFile.Exists)
             {
                 try
                 {
-                    ExcelPackage Existpac = new ExcelPackage(PT);
+                    ExcelPackage Existpac = new ExcelPackage(excelFile);
                     ExcelWorksheet CSh = Existpac.Workbook.Worksheets[1];
                     // R, C and Arrp come from the last GetD. Sheet row i + 2 is written to the
                     // element in Arrp row i, so rows reordered, inserted or deleted in Excel put
                     // values on other elements.
-                    Arri2 = new string[R, C];
+                    SheetData = new string[R, C];
                     for (int i = 0; i < R; i++)
                     {
                         for (int j = 0; j < C; j++)
@@ -257,7 +257,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
 
                             // Text is the displayed text, so numbers come back as they are
                             // formatted in the sheet.
-                            Arri2[i, j] = CSh.Cells[i + 2, j + 1].Text;
+                            SheetData[i, j] = CSh.Cells[i + 2, j + 1].Text;
                         }
                     }
                     using (Transaction t1 = new Transaction(doc, "Copy to Revit"))
@@ -275,13 +275,13 @@ namespace ObbeBex.VALRALIN.RtoE_F
                                     // id parameters keep their values even if edited in the
                                     // sheet. A failed Set, such as on a read-only parameter, is
                                     // skipped so the other cells still go in.
-                                    if (Arrp[i, j].StorageType == StorageType.String && Arri2[i, j] != (Arri1[i, j] ?? ""))
+                                    if (Arrp[i, j].StorageType == StorageType.String && SheetData[i, j] != (ExportData[i, j] ?? ""))
                                     {
                                         try
                                         {
                                             // If GetP fell back to the type, this changes the
                                             // value for every instance of that type.
-                                            Arrp[i, j].Set(Arri2[i, j]);
+                                            Arrp[i, j].Set(SheetData[i, j]);
                                         }
                                         catch (Exception) { }
                                     }
@@ -374,7 +374,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
         /// parameter id; -1 is the invalid id. Reading past the last row throws, and the column
         /// then gets null.
         /// </summary>
-        public ElementId Eid(TableSectionData t1, int j)
+        public ElementId FindColumnParamId(TableSectionData t1, int j)
         {
             ElementId E1 = t1.GetCellParamId(1, j);
             for (int i = 0; i < t1.NumberOfRows; i++)

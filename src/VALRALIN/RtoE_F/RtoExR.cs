@@ -74,10 +74,10 @@ namespace ObbeBex.VALRALIN.RtoE_F
                             // Row 0 of the body holds the column headings.
                             Header[j] = t1.GetCellText(0, j);
                             int k = 0;
-                            var yud = FindColumnParamId(t1, j);
-                            foreach (Element Es1 in ers)
+                            var paramId = FindColumnParamId(t1, j);
+                            foreach (Element el in ers)
                             {
-                                Parameter p = GetP(doc, yud, Es1);
+                                Parameter p = GetP(doc, paramId, el);
                                 Arrp[k, j] = p;
                                 Data[k, j] = GetVal(p);
                                 k += 1;
