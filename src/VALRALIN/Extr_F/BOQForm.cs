@@ -280,17 +280,17 @@ namespace ObbeBex.VALRALIN.Extr_F
                 DataEx p = PType.SelectedItem as DataEx;
                 // A DataTable rejects a second column with the same name, so an ID that is already
                 // listed is skipped.
-                var It = ParList.Items.Cast<DataEx>().Select(x => x.ID).ToList();
-                if (!It.Contains(p.ID))
+                var ids = ParList.Items.Cast<DataEx>().Select(x => x.ID).ToList();
+                if (!ids.Contains(p.ID))
                 {
                     ParList.Items.Add(PType.SelectedItem);
                     ParList.ClearSelected();
                     ParList.DisplayMember = "SetName";
-                    DataColumn fr = new DataColumn();
+                    DataColumn column = new DataColumn();
                     // The cells hold Parameter objects rather than values.
-                    fr.DataType = typeof(Parameter); fr.ColumnName = p.ID;
-                    ElementTable.Columns.Add(fr);
-                    var tanusti = ElementTable.AsEnumerable().Select(x => x.Field<string>("unid")).ToList();
+                    column.DataType = typeof(Parameter); column.ColumnName = p.ID;
+                    ElementTable.Columns.Add(column);
+                    var unids = ElementTable.AsEnumerable().Select(x => x.Field<string>("unid")).ToList();
                     foreach (Parameter o in p.NParameterL)
                     {
                         // A parameter goes into its owner's row, a type's parameter into the row
@@ -299,8 +299,8 @@ namespace ObbeBex.VALRALIN.Extr_F
                         // row index because the list was read from the table in row order.
                         foreach (Element el in IDS.Where(x => x.Document.Title == o.Element.Document.Title && (x.Id.IntegerValue == o.Element.Id.IntegerValue || x.GetTypeId().IntegerValue == o.Element.Id.IntegerValue)))
                         {
-                            int ad = tanusti.IndexOf(el.Id.IntegerValue.ToString() + "@" + el.Document.Title);
-                            ElementTable.Rows[ad][p.ID] = o;
+                            int rowIndex = unids.IndexOf(el.Id.IntegerValue.ToString() + "@" + el.Document.Title);
+                            ElementTable.Rows[rowIndex][p.ID] = o;
                         }
                     }
                 }

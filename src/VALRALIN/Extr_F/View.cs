@@ -267,8 +267,7 @@ namespace ObbeBex.VALRALIN.Extr_F
         {
             try
             {
-                var v = double.Parse(new string(p.AsValueString().Split(' ').First().TakeWhile(x => char.IsDigit(x) || x == '.' || x == '-').ToArray()), System.Globalization.CultureInfo.InvariantCulture);
-                return v;
+                return double.Parse(new string(p.AsValueString().Split(' ').First().TakeWhile(x => char.IsDigit(x) || x == '.' || x == '-').ToArray()), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
@@ -339,7 +338,7 @@ namespace ObbeBex.VALRALIN.Extr_F
             {
                 dataGridView1.DataSource = null;
                 var s = SourceTable.AsEnumerable().GroupBy(x => GetValGr(x, SItems.Keys.ToList()));
-                DataTable od = new DataTable();
+                DataTable groupdt = new DataTable();
                 DataColumn dc = new DataColumn();
                 dc.DataType = typeof(string);
                 // Holds the member unids joined by ';', which button1 splits back to select
@@ -347,32 +346,29 @@ namespace ObbeBex.VALRALIN.Extr_F
                 dc.ColumnName = "unid";
                 dc.ReadOnly = true;
                 dc.Unique = true;
-                od.Columns.Add(dc);
-                od.PrimaryKey = new DataColumn[] { od.Columns[0] };
+                groupdt.Columns.Add(dc);
+                groupdt.PrimaryKey = new DataColumn[] { groupdt.Columns[0] };
                 foreach (var dt1 in Items)
                 {
                     DataColumn dc1 = new DataColumn();
                     dc1.DataType = typeof(string);
                     dc1.ColumnName = dt1.ID;
-                    od.Columns.Add(dc1);
+                    groupdt.Columns.Add(dc1);
                 }
                 DataColumn dc2 = new DataColumn();
                 dc2.DataType = typeof(int);
                 dc2.ColumnName = "Counter";
-                od.Columns.Add(dc2);
+                groupdt.Columns.Add(dc2);
                 // Bound before rows exist so that ColumnAdded labels the columns. Counter lies
                 // past Items.Count and keeps its name.
-                dataGridView1.DataSource = od;
+                dataGridView1.DataSource = groupdt;
                 foreach (var ss in s)
                 {
-                    var r1 = od.NewRow();
+                    var r1 = groupdt.NewRow();
                     var unids = ss.Select(x => x.Field<string>("unid"));
-                    string al = string.Join(";", unids);
-
-                    r1["unid"] = al;
-                    int hj = ss.Count();
-                    r1["Counter"] = hj;
-                    od.Rows.Add(r1);
+                    r1["unid"] = string.Join(";", unids);
+                    r1["Counter"] = ss.Count();
+                    groupdt.Rows.Add(r1);
                     dataGridView1.Refresh();
                     foreach (var sitem in Items)
                     {
@@ -389,10 +385,10 @@ namespace ObbeBex.VALRALIN.Extr_F
                             // Rows lacking this parameter are skipped, and if none have it the
                             // cell is blank. The column is string-typed, so the sum is stored as
                             // text.
-                            var sv = ss.Where(x => x.Field<Parameter>(sitem.ID) != null).Select(x => GetD(x.Field<Parameter>(sitem.ID)));
-                            if (sv.Count() > 0)
+                            var sumval = ss.Where(x => x.Field<Parameter>(sitem.ID) != null).Select(x => GetD(x.Field<Parameter>(sitem.ID)));
+                            if (sumval.Count() > 0)
                             {
-                                r1[sitem.ID] = sv.Sum();
+                                r1[sitem.ID] = sumval.Sum();
                             }
                             else
                             {
@@ -404,10 +400,10 @@ namespace ObbeBex.VALRALIN.Extr_F
                         {
                             // Other columns show a value only when every member agrees; otherwise
                             // they are blank.
-                            var d3 = ss.Select(x => GetV(x.Field<Parameter>(sitem.ID))).Distinct();
-                            if (d3.Count() == 1)
+                            var distinctitems = ss.Select(x => GetV(x.Field<Parameter>(sitem.ID))).Distinct();
+                            if (distinctitems.Count() == 1)
                             {
-                                r1[sitem.ID] = d3.First();
+                                r1[sitem.ID] = distinctitems.First();
                             }
                             else
                             {

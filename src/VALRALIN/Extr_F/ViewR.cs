@@ -65,9 +65,9 @@ namespace ObbeBex.VALRALIN.Extr_F
         {
             // Cells hold Revit Parameter objects. They are shown as their string value, or as the
             // formatted value when that is empty.
-            var teb = dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value as Parameter;
-            if (teb != null && e.ColumnIndex != 0)
-                e.Value = string.IsNullOrEmpty(teb.AsString()) ? teb.AsValueString() : teb.AsString();
+            var v = dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value as Parameter;
+            if (v != null && e.ColumnIndex != 0)
+                e.Value = string.IsNullOrEmpty(v.AsString()) ? v.AsValueString() : v.AsString();
         }
 
         private void dataGridView_ColumnClick(object sender, DataGridViewCellMouseEventArgs e)
