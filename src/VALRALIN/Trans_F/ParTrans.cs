@@ -21,7 +21,7 @@ namespace ObbeBex.VALRALIN.Trans_F
         public static Document doc { get; set; }
         public Result r { get; set; }
         public static string LinkName { get; set; }
-        public static List<SPData> Def3 {  get; set; }
+        public static List<SPData> SelectedParameters {  get; set; }
 
         public ParTrans()
         {
@@ -45,7 +45,7 @@ namespace ObbeBex.VALRALIN.Trans_F
         {
             Document doc2 = null;
             FilteredElementCollector lk = new FilteredElementCollector(doc);
-            List<RevitLinkInstance> Rlk = lk.OfClass(typeof(RevitLinkInstance)).WhereElementIsNotElementType().ToElements().Cast<RevitLinkInstance>().ToList();
+            List<RevitLinkInstance> links = lk.OfClass(typeof(RevitLinkInstance)).WhereElementIsNotElementType().ToElements().Cast<RevitLinkInstance>().ToList();
             string lname = LinkName;
             if (lname == "Current Document")
             {
@@ -53,7 +53,7 @@ namespace ObbeBex.VALRALIN.Trans_F
                 using (Transaction trans = new Transaction(doc2, "Copy Parameters"))
                 {
                     trans.Start();
-                    OPerate(doc2);
+                    BindParameters(doc2);
                     if (r == Result.Succeeded) trans.Commit();
                 }
             }
@@ -62,7 +62,7 @@ namespace ObbeBex.VALRALIN.Trans_F
                 // Any other name is matched against the link instance names in the open model; a
                 // name with no match gives a null instance here and the call throws before any
                 // copy is made.
-                doc2 = Rlk.Where(x => x.Name == lname).FirstOrDefault().GetLinkDocument();
+                doc2 = links.Where(x => x.Name == lname).FirstOrDefault().GetLinkDocument();
                 // The local copy goes to the user's Documents folder as "X" plus the link title,
                 // so a leftover copy from an earlier run is deleted first to let CreateNewLocal
                 // write a fresh one.
@@ -99,7 +99,7 @@ namespace ObbeBex.VALRALIN.Trans_F
                     using (Transaction trans = new Transaction(doc3, "Copy Parameters"))
                     {
                         trans.Start();
-                        OPerate(doc3);
+                        BindParameters(doc3);
                         if (r == Result.Succeeded) trans.Commit();
                     }
                     // Relinquish options set above return every workset type and checked-out
@@ -109,7 +109,7 @@ namespace ObbeBex.VALRALIN.Trans_F
                     // model before the link is reloaded.
                     doc3.Close(true);
                     //Seçilen linki reloadlama 
-                    Rel(lname);
+                    ReloadLink(lname);
                 }
                 catch (Exception)
                 {
@@ -123,13 +123,13 @@ namespace ObbeBex.VALRALIN.Trans_F
                         using (Transaction trans = new Transaction(doc3, "Copy Parameters"))
                         {
                             trans.Start();
-                            OPerate(doc3);
+                            BindParameters(doc3);
                             if (r == Result.Succeeded) trans.Commit();
                         }
                         doc3.SynchronizeWithCentral(tco, swcl);
                         doc3.Close(true);
                         //Seçilen linki reloadlama 
-                        Rel(lname);
+                        ReloadLink(lname);
                     }
                     catch (Exception)
                     {
@@ -137,12 +137,12 @@ namespace ObbeBex.VALRALIN.Trans_F
                     }
                     // Reload runs after both routes whether or not the cloud attempt succeeded, so
                     // after a successful cloud route the link is reloaded twice.
-                    Rel(lname);
+                    ReloadLink(lname);
                 }
             }
             return r;
         }
-        public void OPerate(Document lnkdoc)
+        public void BindParameters(Document lnkdoc)
         {
             try
             {
@@ -150,20 +150,20 @@ namespace ObbeBex.VALRALIN.Trans_F
                 // Succeeded below.
                 if ((lnkdoc.Application.OpenSharedParameterFile() != null))
                 {
-                    DefinitionGroups dg = lnkdoc.Application.OpenSharedParameterFile().Groups;
+                    DefinitionGroups groups = lnkdoc.Application.OpenSharedParameterFile().Groups;
 
-                    foreach (var item in Def3)
+                    foreach (var item in SelectedParameters)
                     {
                         Definition def = null;
 
                         Binding binding = null;
                         // The first group holding a definition with the wanted name wins; later
                         // groups with the same name are ignored.
-                        foreach (var item2 in dg)
+                        foreach (var group in groups)
                         {
-                            if (item2.Definitions.Select(x => x.Name).Contains(item.Name))
+                            if (group.Definitions.Select(x => x.Name).Contains(item.Name))
                             {
-                                def = item2.Definitions[item.Name];
+                                def = group.Definitions[item.Name];
                                 break;
                             }
                         }
@@ -201,7 +201,7 @@ namespace ObbeBex.VALRALIN.Trans_F
             }
         }
 
-        public void Rel(string linkname)
+        public void ReloadLink(string linkname)
         {
             // Seçilen Linki reloadlama
             FilteredElementCollector lks = new FilteredElementCollector(doc);

@@ -67,7 +67,7 @@ namespace ObbeBex.VALRALIN.Trans_F
         private void Transfer_Click(object sender, EventArgs e)
         {
             ParTrans.LinkName = Target.SelectedItem as string;
-            ParTrans.Def3 = Bound.Where(x => Pars.CheckedItems.Contains(x.Name)).ToList();
+            ParTrans.SelectedParameters = Bound.Where(x => Pars.CheckedItems.Contains(x.Name)).ToList();
             External.Raise();
             TopLevel = true;
             Focus();
