@@ -40,22 +40,20 @@ namespace ObbeBex.VALRALIN.Num_F
 		}
 		public Result Execute(UIApplication uiapp)
 		{
-			AshraeParameterCommand form = new AshraeParameterCommand(uiapp);
+			AshraeParameterCommand command = new AshraeParameterCommand(uiapp);
 
-			return form.Operation();
+			return command.Operation();
 		}
 		public Result Operation()
 		{
 			try
 			{
-				List<Element> LSE = uidoc.Selection.PickElementsByRectangle(new DuctFittingSelectionFilter(), "Select All Duct Fittings/Accessories").ToList();
-
-				string PAR = ParName;
+				List<Element> fittings = uidoc.Selection.PickElementsByRectangle(new DuctFittingSelectionFilter(), "Select All Duct Fittings/Accessories").ToList();
 
 				using (Transaction t = new Transaction(doc, "ASHRAE"))
 				{
 					t.Start();
-					foreach (Element E in LSE)
+					foreach (Element E in fittings)
 					{
 						try
 						{
@@ -66,18 +64,18 @@ namespace ObbeBex.VALRALIN.Num_F
 							// The instance parameter wins; the type's parameter is read only when
 							// the instance has none, and elements with neither are left as they
 							// are.
-							if (E.LookupParameter(PAR) == null)
+							if (E.LookupParameter(ParName) == null)
 							{
-								if (doc.GetElement(E.GetTypeId())?.LookupParameter(PAR) != null)
+								if (doc.GetElement(E.GetTypeId())?.LookupParameter(ParName) != null)
 								{
-									string val = doc.GetElement(E.GetTypeId()).LookupParameter(PAR).AsString();
+									string val = doc.GetElement(E.GetTypeId()).LookupParameter(ParName).AsString();
 									ent.Set(field, val);
 									E.SetEntity(ent);
 								}
 							}
 							else
 							{
-								string val = E.LookupParameter(PAR).AsString();
+								string val = E.LookupParameter(ParName).AsString();
 								ent.Set(field, val);
 								E.SetEntity(ent);
 							}
