@@ -22,33 +22,33 @@ namespace ObbeBex.STR.JoinIntersect_F
         {
             UIDocument uidoc = commandData.Application.ActiveUIDocument;
             Autodesk.Revit.DB.Document doc = uidoc.Document;
-            Autodesk.Revit.UI.Result Result = new Autodesk.Revit.UI.Result();
+            Autodesk.Revit.UI.Result result = new Autodesk.Revit.UI.Result();
             try
             {
-                SelectionFilter filterstructuralrfoundaion = new SelectionFilter();
+                SelectionFilter filter = new SelectionFilter();
                 // Pressing Esc here throws OperationCanceledException; the outer catch turns that
                 // into Succeeded, so no transaction is left open.
-                IList<Element> selectedstructuralfoundationlist = uidoc.Selection.PickElementsByRectangle(filterstructuralrfoundaion, "Please Select All Elements required for Join");
-                int h = 0;
+                IList<Element> selected = uidoc.Selection.PickElementsByRectangle(filter, "Please Select All Elements required for Join");
+                int joinCount = 0;
                 using (Autodesk.Revit.DB.Transaction t = new Autodesk.Revit.DB.Transaction(doc, "Join"))
                 {
                     t.Start();
-                    for (int i = 0; i < selectedstructuralfoundationlist.Count; i++)
+                    for (int i = 0; i < selected.Count; i++)
                     {
                         // Both bounding-box corners are widened by 0.01 internal feet so that
                         // elements that only touch still pass the intersect filter.
                         // get_BoundingBox can return null for an element with no box in the active
                         // view; such an element is passed over.
-                        if (selectedstructuralfoundationlist[i].get_BoundingBox(doc.ActiveView) == null) continue;
-                        XYZ minxyzstructuralframing = selectedstructuralfoundationlist[i].get_BoundingBox(doc.ActiveView).Min - new XYZ(0.01, 0.01, 0.01);
-                        XYZ maxxyzstructuralframing = selectedstructuralfoundationlist[i].get_BoundingBox(doc.ActiveView).Max + new XYZ(0.01, 0.01, 0.01);
-                        BoundingBoxIntersectsFilter structuralframingFilterinbox = new BoundingBoxIntersectsFilter(new Outline(minxyzstructuralframing, maxxyzstructuralframing));
+                        if (selected[i].get_BoundingBox(doc.ActiveView) == null) continue;
+                        XYZ min = selected[i].get_BoundingBox(doc.ActiveView).Min - new XYZ(0.01, 0.01, 0.01);
+                        XYZ max = selected[i].get_BoundingBox(doc.ActiveView).Max + new XYZ(0.01, 0.01, 0.01);
+                        BoundingBoxIntersectsFilter boxFilter = new BoundingBoxIntersectsFilter(new Outline(min, max));
                         // Only f > i gets past the check below, so each unordered pair is tried
                         // once and an element is never joined to itself.
-                        for (int f = 0; f < selectedstructuralfoundationlist.Count; f++)
+                        for (int f = 0; f < selected.Count; f++)
                         {
-                            if (f > i && !JoinGeometryUtils.AreElementsJoined(doc, selectedstructuralfoundationlist[i], selectedstructuralfoundationlist[f])
-                                && structuralframingFilterinbox.PassesFilter(selectedstructuralfoundationlist[f]))
+                            if (f > i && !JoinGeometryUtils.AreElementsJoined(doc, selected[i], selected[f])
+                                && boxFilter.PassesFilter(selected[f]))
                             {
                                 // Pairs that Revit cannot join throw here; the error is swallowed
                                 // so one bad pair does not cancel the whole transaction.
@@ -56,29 +56,29 @@ namespace ObbeBex.STR.JoinIntersect_F
                                 {
                                     // Category names are compared as display text, so this test
                                     // and the selection filter depend on the Revit UI language.
-                                    if (selectedstructuralfoundationlist[i].Category.Name == "Floors" && (selectedstructuralfoundationlist[f].Category.Name == "Floors"))
+                                    if (selected[i].Category.Name == "Floors" && (selected[f].Category.Name == "Floors"))
                                     {
-                                        var thick1 = selectedstructuralfoundationlist[i].LookupParameter("Thickness").AsDouble();
-                                        var thick2 = selectedstructuralfoundationlist[f].LookupParameter("Thickness").AsDouble();
+                                        var thick1 = selected[i].LookupParameter("Thickness").AsDouble();
+                                        var thick2 = selected[f].LookupParameter("Thickness").AsDouble();
                                         // For two floors, JoinGeometry is called with the thinner
                                         // floor first; two floors of equal thickness go to the
                                         // else branch. If a floor has no Thickness parameter, the
                                         // call throws and that pair is skipped.
                                         if (thick1 > thick2)
                                         {
-                                            JoinGeometryUtils.JoinGeometry(doc, selectedstructuralfoundationlist[f], selectedstructuralfoundationlist[i]);
-                                            h = h + 1;
+                                            JoinGeometryUtils.JoinGeometry(doc, selected[f], selected[i]);
+                                            joinCount = joinCount + 1;
                                         }
                                         else
                                         {
-                                            JoinGeometryUtils.JoinGeometry(doc, selectedstructuralfoundationlist[i], selectedstructuralfoundationlist[f]);
-                                            h = h + 1;
+                                            JoinGeometryUtils.JoinGeometry(doc, selected[i], selected[f]);
+                                            joinCount = joinCount + 1;
                                         }
                                     }
                                     else
                                     {
-                                        JoinGeometryUtils.JoinGeometry(doc, selectedstructuralfoundationlist[i], selectedstructuralfoundationlist[f]);
-                                        h = h + 1;
+                                        JoinGeometryUtils.JoinGeometry(doc, selected[i], selected[f]);
+                                        joinCount = joinCount + 1;
                                     }
                                 }
                                 catch (Exception)
@@ -90,15 +90,15 @@ namespace ObbeBex.STR.JoinIntersect_F
                     // One transaction covers every join, so all of them go into a single undo
                     // step.
                     t.Commit();
-                    // h counts only the joins that did not throw.
-                    Result = Autodesk.Revit.UI.Result.Succeeded; TaskDialog.Show("Joints", string.Format("Number of Joints Done is {0}", h));
+                    // joinCount counts only the joins that did not throw.
+                    result = Autodesk.Revit.UI.Result.Succeeded; TaskDialog.Show("Joints", string.Format("Number of Joints Done is {0}", joinCount));
                 }
             }
             catch (Exception)
             {
-                Result = Autodesk.Revit.UI.Result.Succeeded;
+                result = Autodesk.Revit.UI.Result.Succeeded;
             }
-            return Result;
+            return result;
         }
     }
     /// <summary>
