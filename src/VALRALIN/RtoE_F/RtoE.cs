@@ -244,8 +244,8 @@ namespace ObbeBex.VALRALIN.RtoE_F
             {
                 try
                 {
-                    ExcelPackage Existpac = new ExcelPackage(excelFile);
-                    ExcelWorksheet CSh = Existpac.Workbook.Worksheets[1];
+                    ExcelPackage package = new ExcelPackage(excelFile);
+                    ExcelWorksheet worksheet = package.Workbook.Worksheets[1];
                     // R, C and Arrp come from the last GetD. Sheet row i + 2 is written to the
                     // element in Arrp row i, so rows reordered, inserted or deleted in Excel put
                     // values on other elements.
@@ -257,7 +257,7 @@ namespace ObbeBex.VALRALIN.RtoE_F
 
                             // Text is the displayed text, so numbers come back as they are
                             // formatted in the sheet.
-                            SheetData[i, j] = CSh.Cells[i + 2, j + 1].Text;
+                            SheetData[i, j] = worksheet.Cells[i + 2, j + 1].Text;
                         }
                     }
                     using (Transaction t1 = new Transaction(doc, "Copy to Revit"))
@@ -337,17 +337,17 @@ namespace ObbeBex.VALRALIN.RtoE_F
                     {
                         // get shared parameter GUID
                         SharedParameterElement SPB = doc.GetElement(pe) as SharedParameterElement;
-                        Guid GUI = SPB.GuidValue;
+                        Guid guid = SPB.GuidValue;
 
                         // The name lookup only decides between instance and type; the value is
                         // then read by GUID.
                         if (el.LookupParameter(SPB.GetDefinition().Name) == null)
                         {
-                            return doc.GetElement(el.GetTypeId())?.get_Parameter(GUI);
+                            return doc.GetElement(el.GetTypeId())?.get_Parameter(guid);
                         }
                         else
                         {
-                            return el.get_Parameter(GUI);
+                            return el.get_Parameter(guid);
                         }
                     }
                     else

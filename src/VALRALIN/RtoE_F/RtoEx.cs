@@ -65,8 +65,8 @@ namespace ObbeBex.VALRALIN.RtoE_F
             // command again focuses that window instead of opening another.
             if (System.Windows.Forms.Application.OpenForms[this.Name] == null)
             {
-                RtoEx cutter = new RtoEx(commandData);
-                cutter.Show();
+                RtoEx form = new RtoEx(commandData);
+                form.Show();
             }
             else
             {

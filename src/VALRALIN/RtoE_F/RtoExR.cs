@@ -229,15 +229,15 @@ namespace ObbeBex.VALRALIN.RtoE_F
                 // values.
                 if (pe.IntegerValue < 0)
                 {
-                    Parameter qd = el.get_Parameter((BuiltInParameter)pe.IntegerValue);
-                    if (qd == null)
+                    Parameter P1 = el.get_Parameter((BuiltInParameter)pe.IntegerValue);
+                    if (P1 == null)
                     {
-                        qd = doc.GetElement(el.GetTypeId())?.get_Parameter((BuiltInParameter)pe.IntegerValue);
-                        return qd;
+                        P1 = doc.GetElement(el.GetTypeId())?.get_Parameter((BuiltInParameter)pe.IntegerValue);
+                        return P1;
                     }
                     else
                     {
-                        return qd;
+                        return P1;
                     }
                 }
                 else
@@ -284,27 +284,27 @@ namespace ObbeBex.VALRALIN.RtoE_F
         /// </summary>
         public ElementId FindColumnParamId(TableSectionData t1, int j)
         {
-            ElementId Eg = t1.GetCellParamId(1, j);
+            ElementId E1 = t1.GetCellParamId(1, j);
             for (int i = 0; i < t1.NumberOfRows; i++)
             {
-                if (Eg.IntegerValue == -1)
+                if (E1.IntegerValue == -1)
                 {
                     try
                     {
-                        Eg = t1.GetCellParamId(1 + i, j);
-                        if (Eg.IntegerValue != -1) { break; }
+                        E1 = t1.GetCellParamId(1 + i, j);
+                        if (E1.IntegerValue != -1) { break; }
                     }
                     catch (Exception)
                     {
                         // Reading past the last row throws, so the column gets null and exports
                         // blank cells. If no row has a parameter, the result is null or the id -1.
-                        Eg = null;
+                        E1 = null;
                         break;
                     }
 
                 }
             }
-            return Eg;
+            return E1;
         }
         /// <summary>
         /// A non-empty text value is returned as is. Other values, and empty text, fall back to the
