@@ -73,19 +73,19 @@ namespace ObbeBex.VALRALIN.Trans_F
                 }
                 OpenOptions op = new OpenOptions();
                 CallBack cb = new CallBack();
-                WorksetConfiguration whs = new WorksetConfiguration(WorksetConfigurationOption.OpenAllWorksets);
+                WorksetConfiguration wc = new WorksetConfiguration(WorksetConfigurationOption.OpenAllWorksets);
                 TransactWithCentralOptions tco = new TransactWithCentralOptions();
-                RelinquishOptions relager = new RelinquishOptions(false);
-                SynchronizeWithCentralOptions swcl = new SynchronizeWithCentralOptions();
-                op.SetOpenWorksetsConfiguration(whs);
-                relager.StandardWorksets = true;
-                relager.ViewWorksets = true;
-                relager.FamilyWorksets = true;
-                relager.UserWorksets = true;
-                relager.CheckedOutElements = true;
-                swcl.SetRelinquishOptions(relager);
-                swcl.SaveLocalBefore = true;
-                swcl.SaveLocalAfter = true;
+                RelinquishOptions rel = new RelinquishOptions(false);
+                SynchronizeWithCentralOptions swc = new SynchronizeWithCentralOptions();
+                op.SetOpenWorksetsConfiguration(wc);
+                rel.StandardWorksets = true;
+                rel.ViewWorksets = true;
+                rel.FamilyWorksets = true;
+                rel.UserWorksets = true;
+                rel.CheckedOutElements = true;
+                swc.SetRelinquishOptions(rel);
+                swc.SaveLocalBefore = true;
+                swc.SaveLocalAfter = true;
 
                 // The workshared route is tried first; any exception in it, including one thrown
                 // after the local copy was changed, falls through to the cloud route.
@@ -104,7 +104,7 @@ namespace ObbeBex.VALRALIN.Trans_F
                     }
                     // Relinquish options set above return every workset type and checked-out
                     // element, and the local file is saved before and after the sync.
-                    doc3.SynchronizeWithCentral(tco, swcl);
+                    doc3.SynchronizeWithCentral(tco, swc);
                     // The copy is closed only after syncing so the new bindings reach the central
                     // model before the link is reloaded.
                     doc3.Close(true);
@@ -126,7 +126,7 @@ namespace ObbeBex.VALRALIN.Trans_F
                             BindParameters(doc3);
                             if (r == Result.Succeeded) trans.Commit();
                         }
-                        doc3.SynchronizeWithCentral(tco, swcl);
+                        doc3.SynchronizeWithCentral(tco, swc);
                         doc3.Close(true);
                         //Seçilen linki reloadlama 
                         ReloadLink(lname);
