@@ -538,7 +538,7 @@ namespace ObbeBex.VALRALIN.CopyP_F
 
         private void button6_Click(object sender, EventArgs e)
         {
-            Dictionary<Document, List<ElementType>> El = new Dictionary<Document, List<ElementType>>();
+            Dictionary<Document, List<ElementType>> elestype = new Dictionary<Document, List<ElementType>>();
             foreach (var item in IDS.GroupBy(x => x.Document))
             {
                 // Types are collected per document because the elements may come from different
@@ -546,9 +546,9 @@ namespace ObbeBex.VALRALIN.CopyP_F
                 // ElementType is dropped.
                 List<ElementType> E = item.Select(x => x.GetTypeId().IntegerValue)
                     .Where(x => x != -1).Distinct().Select(x => item.Key.GetElement(new ElementId(x)) as ElementType).Where(x => x != null).ToList();
-                El.Add(item.Key, E);
+                elestype.Add(item.Key, E);
             }
-            PreviewForm.ElementsByDocument = El;
+            PreviewForm.ElementsByDocument = elestype;
             PreviewForm test = new PreviewForm();
             Enabled = false;
             test.FormClosed += Prev_FormClosed;

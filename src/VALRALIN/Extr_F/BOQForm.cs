@@ -42,9 +42,9 @@ namespace ObbeBex.VALRALIN.Extr_F
             SItems = new Dictionary<string, int>();
             SumItems = new List<string>();
             ElementTable = new DataTable();
-            DataColumn tanu = new DataColumn();
-            tanu.DataType = typeof(string); tanu.ColumnName = "unid"; tanu.ReadOnly = true; tanu.Unique = true;
-            ElementTable.Columns.Add(tanu);
+            DataColumn unidColumn = new DataColumn();
+            unidColumn.DataType = typeof(string); unidColumn.ColumnName = "unid"; unidColumn.ReadOnly = true; unidColumn.Unique = true;
+            ElementTable.Columns.Add(unidColumn);
             // Columns added later are named by parameter ID; column 0 always stays the unid key.
             ElementTable.PrimaryKey = new DataColumn[] { ElementTable.Columns[0] };
         }
