@@ -12,7 +12,7 @@ using OfficeOpenXml;
 
 namespace ObbeBex.VALRALIN.ElSelection_F
 {
-    #region MemOveride
+    #region Overrides
     public class Eq : IEqualityComparer<Element>
     {
         public bool Equals(Element x, Element y)

@@ -6,7 +6,7 @@ using autodesk = Autodesk.Revit.DB;
 
 namespace ObbeBex.VALRALIN.ElSelection_F
 {
-    #region MemOveride
+    #region Overrides
     // External event for 3Dsection box
 
     public class ExEv : IExternalEventHandler
