@@ -66,7 +66,7 @@ namespace ObbeBex.VALRALIN.ElSelection_F {
 			app = commandData.Application;
 			uidoc = app.ActiveUIDocument;
 			doc = uidoc.Document;
-			External = ExternalEvent.Create(new ExEv());
+			External = ExternalEvent.Create(new SectionBoxEventHandler());
 			IDS = new List<Element>();
 			PMax = new XYZ();
 			PMin = new XYZ();
@@ -212,11 +212,10 @@ namespace ObbeBex.VALRALIN.ElSelection_F {
 		public void PFilt(List<Element> pids) {
 			if (pids.Count > 0) {
 
-				var PLIDS = IDS;
-				PLIDS.AddRange(pids);
-				// AddRange has already grown the existing IDS list. The Eq comparer then drops
+				IDS.AddRange(pids);
+				// AddRange has already grown the existing IDS list. The ElementComparer then drops
 				// duplicates, and IDS is replaced with a new list.
-				IDS = PLIDS.Distinct(new Eq()).ToList();
+				IDS = IDS.Distinct(new ElementComparer()).ToList();
 				// Setting Value fires ValueChanged, which turns the action buttons on or off. A
 				// count above the control's Maximum of 1,000,000 makes the setter throw
 				// ArgumentOutOfRangeException.
@@ -399,9 +398,9 @@ namespace ObbeBex.VALRALIN.ElSelection_F {
 			button2.Enabled = false;
 			button4.Enabled = false;
 			if (comboBox1.SelectedIndex > -1) {
-				var OV = comboBox1.SelectedItem as View;
-				uidoc.RequestViewChange(OV);
-				uidoc.ActiveView = OV;
+				var view = comboBox1.SelectedItem as View;
+				uidoc.RequestViewChange(view);
+				uidoc.ActiveView = view;
 				if (doc.ActiveView.ViewType == ViewType.FloorPlan) {
 					button2.Enabled = true;
 				}

@@ -9,7 +9,7 @@ namespace ObbeBex.VALRALIN.ElSelection_F
     #region Overrides
     // External event for 3Dsection box
 
-    public class ExEv : IExternalEventHandler
+    public class SectionBoxEventHandler : IExternalEventHandler
     {
         /// <summary>
         /// Revit calls this on its API thread after the event is raised, so a new ThreeDSB runs

@@ -13,7 +13,7 @@ using OfficeOpenXml;
 namespace ObbeBex.VALRALIN.ElSelection_F
 {
     #region Overrides
-    public class Eq : IEqualityComparer<Element>
+    public class ElementComparer : IEqualityComparer<Element>
     {
         public bool Equals(Element x, Element y)
         {
