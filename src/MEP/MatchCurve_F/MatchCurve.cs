@@ -23,7 +23,7 @@ namespace ObbeBex.MEP.MatchCurve_F
             {
                 // Pressing Esc on this first pick throws and is caught below, ending the command
                 // with no change.
-                var re1 = uidoc.Selection.PickObject(ObjectType.Element, new DSelectionFilter(), "Select Curve to Aquire Level & Offset From");
+                var re1 = uidoc.Selection.PickObject(ObjectType.Element, new CurveSelectionFilter(), "Select Curve to Aquire Level & Offset From");
 
                 MEPCurve mp1 = (MEPCurve)doc.GetElement(re1.ElementId);
                 var level = mp1.ReferenceLevel;
@@ -35,7 +35,7 @@ namespace ObbeBex.MEP.MatchCurve_F
                 {
                     try
                     {
-                        var re = uidoc.Selection.PickObject(ObjectType.Element, new DSelectionFilter(), "Select Curve(s) to Change Level & Offset then Press (Esc) if Finished");
+                        var re = uidoc.Selection.PickObject(ObjectType.Element, new CurveSelectionFilter(), "Select Curve(s) to Change Level & Offset then Press (Esc) if Finished");
 
                         MEPCurve mp = (MEPCurve)doc.GetElement(re.ElementId);
 
@@ -72,7 +72,7 @@ namespace ObbeBex.MEP.MatchCurve_F
             return r;
         }
 
-        public class DSelectionFilter : ISelectionFilter
+        public class CurveSelectionFilter : ISelectionFilter
         {
 
             public bool AllowElement(Element elem)
