@@ -69,8 +69,8 @@ namespace ObbeBex.VALRALIN.CopyP_F
             // run brings the open window to the front.
             if (System.Windows.Forms.Application.OpenForms[Name]==null)
             {
-                CopyP test = new CopyP(commandData);
-                test.Show();
+                CopyP form = new CopyP(commandData);
+                form.Show();
             }
             else { System.Windows.Forms.Application.OpenForms[Name].Focus(); }
 
@@ -544,15 +544,15 @@ namespace ObbeBex.VALRALIN.CopyP_F
                 // Types are collected per document because the elements may come from different
                 // documents. An id of -1 means no type and is skipped, and anything that is not an
                 // ElementType is dropped.
-                List<ElementType> E = item.Select(x => x.GetTypeId().IntegerValue)
+                List<ElementType> types = item.Select(x => x.GetTypeId().IntegerValue)
                     .Where(x => x != -1).Distinct().Select(x => item.Key.GetElement(new ElementId(x)) as ElementType).Where(x => x != null).ToList();
-                elestype.Add(item.Key, E);
+                elestype.Add(item.Key, types);
             }
             PreviewForm.ElementsByDocument = elestype;
-            PreviewForm test = new PreviewForm();
+            PreviewForm preview = new PreviewForm();
             Enabled = false;
-            test.FormClosed += Prev_FormClosed;
-            test.Show();
+            preview.FormClosed += Prev_FormClosed;
+            preview.Show();
         }
         private void Prev_FormClosed(object sender, FormClosedEventArgs e)
         {
