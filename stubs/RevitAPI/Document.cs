@@ -379,10 +379,6 @@ namespace Autodesk.Revit.DB
     public enum OpenConflictScenario { Rollback, Relinquished, OutOfDate }
     public enum OpenConflictResult { KeepLocalChanges, DiscardLocalChangesAndOpenLatestVersion, Abort, DetachFromCentral }
     public interface IOpenFromCloudCallback { OpenConflictResult OnOpenConflict(OpenConflictScenario scenario); }
-    public class DefaultOpenFromCloudCallback : IOpenFromCloudCallback
-    {
-        public OpenConflictResult OnOpenConflict(OpenConflictScenario scenario) => OpenConflictResult.Abort;
-    }
 }
 
 namespace Autodesk.Revit.Creation

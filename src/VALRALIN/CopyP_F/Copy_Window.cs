@@ -134,7 +134,6 @@ namespace ObbeBex.VALRALIN.CopyP_F
 			var GL = IDS.GroupBy(x => x.Document);
 
 			OpenOptions OO = new OpenOptions();
-			DefaultOpenFromCloudCallback DF = new DefaultOpenFromCloudCallback();
 			CallBack Cb = new CallBack();
 
 			// All worksets are opened, so elements on user worksets are loaded and take the values.
