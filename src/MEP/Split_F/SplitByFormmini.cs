@@ -76,8 +76,8 @@ namespace ObbeBex.MEP.Split_F
             // Values are millimetres. Both boxes have MaxLength 4, so neither can exceed 9999.
             TBSMAX.Text = "300";
             TBPMAX.Text = "6000";
-            TBSMAX.KeyPress += new KeyPressEventHandler(textboxNumberic_KeyPress);
-            TBPMAX.KeyPress += new KeyPressEventHandler(textboxNumberic_KeyPress);
+            TBSMAX.KeyPress += new KeyPressEventHandler(textboxNumeric_KeyPress);
+            TBPMAX.KeyPress += new KeyPressEventHandler(textboxNumeric_KeyPress);
         }
 
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
@@ -125,7 +125,7 @@ namespace ObbeBex.MEP.Split_F
             Focus();
         }
         
-        private void textboxNumberic_KeyPress(object sender, KeyPressEventArgs e)
+        private void textboxNumeric_KeyPress(object sender, KeyPressEventArgs e)
         {            
             // Allows only digits and backspace (code 8), so no decimal point or minus sign can be
             // typed.
